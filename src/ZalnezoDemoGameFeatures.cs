@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ZalnezoDemoGameFeatures : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
