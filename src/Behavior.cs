@@ -80,6 +80,16 @@ public class Behavior : MonoBehaviour
 
     Animator anim;
 
+    void OnEnable()
+    {
+        m_OnGamePausedBind = m_OnGamePausedListener.BindListener(Character_OnGamePausedHandler);
+    }
+
+    void OnDisable()
+    {
+        m_OnGamePausedBind.Enable(false);
+    }
+
     // Start is called before the first frame update
     void Start()
     {
@@ -317,11 +327,10 @@ public class Behavior : MonoBehaviour
 
             if (target == null)
             {
-                // FindRandomItemTarget returns null when no items exist, and the next line then
-                // reads a component off null.
+                // FindRandomItemTarget returns null when no items exist.
                 target = FindRandomItemTarget();
             }
-            if (target.GetComponent<Obj>().IsHeld)
+            if (target != null && target.GetComponent<Obj>().IsHeld)
             {
                 target = FindRandomItemTarget();
             }
@@ -329,7 +338,7 @@ public class Behavior : MonoBehaviour
             GameObject closestObj = GetClosestWithTag("Object");
             // An item dropped within the last 5 seconds and within 3 units takes priority for the
             // Boss.
-            if (DistToObject(closestObj) < 3.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld < 5.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld > 0)
+            if (closestObj != null && DistToObject(closestObj) < 3.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld < 5.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld > 0)
             {
                 target = closestObj;
             }
@@ -407,7 +416,7 @@ public class Behavior : MonoBehaviour
             }
 
             GameObject closestObj = GetClosestWithTag("Object");
-            if (DistToObject(closestObj) < 3.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld < 5.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld > 0)
+            if (closestObj != null && DistToObject(closestObj) < 3.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld < 5.0f && closestObj.GetComponent<Obj>().timeSinceLastHeld > 0)
             {
                 nextTarget = closestObj;
                 weight = 50;
@@ -539,7 +548,7 @@ public class Behavior : MonoBehaviour
 
         //Curiosity, lower the threshold for item interaction when passing by an item
         GameObject obj = GetClosestWithTag("Object");
-        if (DistToObject(obj) < 0.3f)
+        if (obj != null && DistToObject(obj) < 0.3f)
         {
             nextTarget = obj;
             weight = 60;
@@ -752,7 +761,7 @@ public class Behavior : MonoBehaviour
         GameObject creature = GetClosestWithTag("Monster");
         // Passing within 0.3 units of another creature sets weight 80 and overrides any exclusion
         // above.
-        if (DistToObject(creature) < 0.3f)
+        if (creature != null && DistToObject(creature) < 0.3f)
         {
             nextTarget = creature;
             weight = 80;
@@ -846,9 +855,15 @@ public class Behavior : MonoBehaviour
             return null;
         }
 
+        // With every item held there is none to find.
+        if (System.Array.TrueForAll(items, item => item.GetComponent<Obj>().IsHeld))
+        {
+            return null;
+        }
+
         int index = Random.Range(0, items.Length);
 
-        // Loops until it finds an item that is not held, so it never ends if every item is held.
+        // Loops until it finds an item that is not held.
         while (items[index].GetComponent<Obj>().IsHeld)
         {
             index = Random.Range(0, items.Length);
@@ -874,21 +889,18 @@ public class Behavior : MonoBehaviour
             options.Add(creatures[i]);
         }
 
-        // Random.Range with ints excludes the max, so the last option is never picked.
-        int index = Random.Range(0, options.Count - 1);
+        int index = Random.Range(0, options.Count);
 
         while (options[index] == gameObject || options[index].GetComponent<Creature>().isHeld || options[index].GetComponent<Creature>().isLeaving() || options[index].GetComponent<Creature>().isArriving())
         {
-            // Removes by the element at creatures[index] rather than options[index]; once the
-            // lists differ these can be different objects.
-            options.Remove(creatures[index]);
+            options.RemoveAt(index);
 
-            if (options.Count <= 1)
+            if (options.Count < 1)
             {
                 return null;
             }
 
-            index = Random.Range(0, options.Count - 1);
+            index = Random.Range(0, options.Count);
         }
 
         return options[index];
@@ -903,9 +915,15 @@ public class Behavior : MonoBehaviour
             return null;
         }
 
+        // With no open spot anywhere there is none to find.
+        if (System.Array.TrueForAll(permInsts, permInst => !permInst.GetComponent<PermanentInstallment>().hasOpenSpot()))
+        {
+            return null;
+        }
+
         int index = Random.Range(0, permInsts.Length);
 
-        // Loops until an installment with an open spot is found, so it never ends if none has one.
+        // Loops until an installment with an open spot is found.
         while (!permInsts[index].GetComponent<PermanentInstallment>().hasOpenSpot())
         {
             index = Random.Range(0, permInsts.Length);
@@ -945,9 +963,7 @@ public class Behavior : MonoBehaviour
             return null;
         }
 
-        // Integer Random.Range excludes the max, so the last category added is never chosen and a
-        // single category always returns 0.
-        int index = Random.Range(0, candidates.Count - 1);
+        int index = Random.Range(0, candidates.Count);
         
         
         switch (candidates[index])

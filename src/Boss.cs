@@ -109,11 +109,11 @@ public class Boss : MonoBehaviour
             }
         }
 
-        if (_task.CurrentState == CreatureTask.CreatureTaskState.Cooldown)
+        // Once every demand is met it waits in Cooldown for the moods to recover.
+        if (_task.CurrentState == CreatureTask.CreatureTaskState.Cooldown && m_TaskOrder.Count > 0)
         {
             m_TaskAvailibleDuration = 15;
-            // A new demand starts only while the task is in Cooldown, cycling through m_TaskOrder;
-            // this needs m_TaskOrder to be non-empty.
+            // A new demand starts only while the task is in Cooldown, cycling through m_TaskOrder.
             _task.AssignTask(CreatureTask.RandomItemFromCategory(m_TaskOrder[m_CurrentTaskIndex]), m_TaskAvailibleDuration);
             m_CurrentTaskIndex = (m_CurrentTaskIndex + 1) % m_TaskOrder.Count;
         }

@@ -1,11 +1,8 @@
 using UnityEngine;
 using SmartData;
-using SmartData.Collections;
-using SmartData.Components;
 using SmartData.Interfaces;
 using SmartData.SmartEvent;
 using SmartData.SmartEvent.Data;
-using SmartData.SmartEvent.Components;
 using SmartData.SmartCreature.Data;
 using Sigtrap.Relays;
 

@@ -1,8 +1,6 @@
 using System;
-using DS.UI;
 using Sirenix.OdinInspector;
 using SmartData;
-using UI.Animations;
 using UnityEngine;
 using UnityEngine.UI;
 

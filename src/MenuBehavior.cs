@@ -225,8 +225,6 @@ public class MenuBehavior : MonoBehaviour
 
         //Circumvents default timeOnCurr problems - we chose to go to an object on the way
         GameObject closestObj = GetClosestObject();
-        // GetClosestObject reads objects[0], so this throws when the scene has no "Object"-tagged
-        // objects.
         if (DistToObject(closestObj) < 1f)
         {
             target = closestObj;
@@ -435,7 +433,10 @@ public class MenuBehavior : MonoBehaviour
     GameObject FindRandomItemTarget()
     {
         GameObject[] objects = GameObject.FindGameObjectsWithTag("Object");
-        // An empty tag search makes Random.Range(0, 0) return 0 and the index throw.
+        if (objects.Length == 0)
+        {
+            return null;
+        }
         int randomIndex = Random.Range(0, objects.Length);
         return objects[randomIndex];
     }
@@ -449,9 +450,8 @@ public class MenuBehavior : MonoBehaviour
 
     GameObject FindRandomAnyTarget()
     {
-        // The integer Random.Range excludes its maximum, so this always returns 0 and picks an
-        // item target.
-        int choice = Random.Range(0, 1);
+        // The integer Random.Range excludes its maximum: 0 picks an item, 1 a creature.
+        int choice = Random.Range(0, 2);
         if (choice == 0)
         {
             return FindRandomItemTarget();
@@ -495,6 +495,10 @@ public class MenuBehavior : MonoBehaviour
     GameObject GetClosestObject()
     {
         GameObject[] objects = GameObject.FindGameObjectsWithTag("Object");
+        if (objects.Length == 0)
+        {
+            return null;
+        }
         GameObject closestObj = objects[0];
 
         for (int i = 0; i < objects.Length; i++)

@@ -73,6 +73,8 @@ public class Moods : MonoBehaviour
             return;
         }
 
+        for (int i = 0; i < 3; i++)
+            moods[i] -= decrement * Time.deltaTime;
     }
 
 

@@ -1,5 +1,4 @@
 using SmartData.SmartInt;
-using SmartData.SmartString;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

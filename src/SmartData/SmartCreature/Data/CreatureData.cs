@@ -1,7 +1,6 @@
 using System;
 using SmartData;
 using SmartData.Abstract;
-using SmartData.Components;
 using SmartData.Interfaces;
 using SmartData.SmartCreature;
 using SmartData.SmartCreature.Data;

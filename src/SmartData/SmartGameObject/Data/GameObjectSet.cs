@@ -1,5 +1,4 @@
 using SmartData.Abstract;
-using SmartData.Enums;
 using SmartData.Interfaces;
 using SmartData.SmartGameObject;
 using Sigtrap.Relays;
