@@ -554,11 +554,11 @@ public class MainScene
         interaction.InteractMouseHover();
     }
 
-    /// <summary>Walks up to the dispenser, clicks it through Interaction (build in build mode, else buy); runs a frame.</summary>
+    /// <summary>Walks up to the dispenser, clicks its top through Interaction (build in build mode, else buy); runs a frame.</summary>
     public void ClickDispenser(ShopDispenser d)
     {
         WalkTo(d.gameObject, 2);
-        MouseOver(d.gameObject);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(d.transform.position + Vector3.up * 0.8f);
         interaction.InteractMouseClick();
         Host.Step();
     }

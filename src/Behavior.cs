@@ -330,7 +330,8 @@ public class Behavior : MonoBehaviour
                 // FindRandomItemTarget returns null when no items exist.
                 target = FindRandomItemTarget();
             }
-            if (target != null && target.GetComponent<Obj>().IsHeld)
+            // A target chosen before the Boss turned (a creature, an installment) is no item either.
+            if (target != null && (target.GetComponent<Obj>() == null || target.GetComponent<Obj>().IsHeld))
             {
                 target = FindRandomItemTarget();
             }
@@ -600,7 +601,8 @@ public class Behavior : MonoBehaviour
 
     void Behave_InteractItem()
     {
-        if (target == null)
+        // The Boss's target can still be a non-item on the tick it switches to this action.
+        if (target == null || target.GetComponent<Obj>() == null)
         {
             return;
         }

@@ -322,7 +322,8 @@ public class CreatureTask : MonoBehaviour
     {
         var obj = other.gameObject.gameObject.GetComponent<Obj>();
         
-        if (m_TaskedItem == null) return;
+        // A second matching item in the same physics step must not meet the task again.
+        if (m_TaskedItem == null || NextState == CreatureTaskState.Cooldown) return;
         if (obj == null) return;
         if (obj.item == null) return;
 

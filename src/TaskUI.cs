@@ -69,7 +69,9 @@ public class TaskUI : MonoBehaviour
     
         yield return new WaitForSeconds(m_NotificationDuration);
 
-        gameObject.SetActive(false);
+        // A task shown meanwhile (DisplayShopItem clears the flag) keeps the icon up.
+        if (_showingNotification)
+            gameObject.SetActive(false);
         yield break;
 
     }

@@ -69,7 +69,6 @@ namespace UnityEngine
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object wait;
         internal double resumeAt;
-        internal long waitSeq;
         internal int yieldFrame;
         internal bool done;
         internal Coroutine() { }

@@ -316,7 +316,7 @@ namespace UnityEngine
                 co.wait = y;
                 switch (y)
                 {
-                    case WaitForSeconds w: co.resumeAt = Time.now + w.seconds; co.waitSeq = ++waitCount; return;
+                    case WaitForSeconds w: co.resumeAt = Time.now + w.seconds; return;
                     case CustomYieldInstruction cy: if (cy.keepWaiting) return; co.wait = Keep; continue;
                     case IEnumerator nested: co.stack.Push(nested); co.wait = Keep; starting = true; continue;
                     case Coroutine other: if (!other.done) return; co.wait = Keep; continue;
@@ -334,11 +334,9 @@ namespace UnityEngine
                 default: return true;
             }
         }
-        static long waitCount;
-        /// <summary>Timed waits resume in the order they fall due, equal times in the order they began (after the others).</summary>
         internal static void TickCoroutines()
         {
-            foreach (var co in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(coroutines, c => c.wait is WaitForSeconds ? (c.resumeAt, c.waitSeq) : (double.MinValue, 0L))))
+            foreach (var co in coroutines.ToArray())
                 if (!co.done && co.owner.go != null && co.owner.go.IsLive && !co.owner.destroyed) Advance(co);
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);
         }
