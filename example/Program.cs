@@ -4,6 +4,7 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class Program
 {
@@ -14,8 +15,8 @@ public static class Program
         switch (scene)
         {
             case "main": PlayMain(MainScene.Build(), seconds); break;
-            case "menu": MenuScene.Build(); Host.Run(seconds); break;
-            case "demo": DemoScene.Build(); Host.Run(seconds); break;
+            case "menu": PlayMenu(MenuScene.Build(), seconds); break;
+            case "demo": PlayDemo(DemoScene.Build(), seconds); break;
             default: Console.Error.WriteLine("usage: <main|menu|demo> [seconds]"); return 2;
         }
         Console.WriteLine($"---- screen at {Time.time.ToString("0.00", CultureInfo.InvariantCulture)} s ----");
@@ -24,6 +25,34 @@ public static class Program
     }
 
     static void Say(string what) => Console.WriteLine($"[{Time.time.ToString("0.00", CultureInfo.InvariantCulture)} s] > {what}");
+
+    /// <summary>Runs the title screen, saying where each creature is and what it does every 5 s.</summary>
+    static void PlayMenu(MenuScene s, float seconds)
+    {
+        while (Time.time < seconds)
+        {
+            Host.Run(Math.Min(5, seconds - Time.time));
+            foreach (var c in s.Creatures)
+                Say($"{c.name} at {c.transform.position} does {MenuScene.ActionOf(c)}");
+        }
+    }
+
+    /// <summary>Clicks the demo's button as a player would: focus, pause, print; deletes the creatures at the end.</summary>
+    static void PlayDemo(DemoScene s, float seconds)
+    {
+        s.MouseOnClickable();
+        foreach (var (what, button) in new[] { ("left click: focus", PointerEventData.InputButton.Left),
+            ("right click: pause", PointerEventData.InputButton.Right), ("middle click: print the creatures", PointerEventData.InputButton.Middle) })
+        {
+            Host.Run(Math.Min(1, Math.Max(0, seconds - Time.time)));
+            Say(what);
+            Host.Click(button);
+        }
+        Host.Run(Math.Max(0, seconds - 1 - Time.time));
+        Say($"character at {s.Character.transform.position}, fade {s.FocusMaterial.GetFloat("_Fade")}; delete all creatures");
+        s.DeleteAll.DeleteAll();
+        Host.Run(Math.Max(0, seconds - Time.time));
+    }
 
     /// <summary>The tutorial step by step while time is left, then the rest of the day.</summary>
     static void PlayMain(MainScene s, float seconds)
