@@ -779,6 +779,9 @@ public class Behavior : MonoBehaviour
 
     void Behave_InteractCreature()
     {
+        // The creature met can have gone through the door since the last decision, and an active
+        // Boss's item chase rewrites target while it still meets a creature.
+        if (target == null || target.GetComponent<Creature>() == null) return;
         transform.forward = target.transform.position - transform.position;
 
         // Outcome comes from the two creatures' personality pair; Error does nothing.

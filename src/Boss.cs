@@ -51,7 +51,11 @@ public class Boss : MonoBehaviour
         // Category value doubles as a mood index, so categories must line up with the mood order.
         _mood.moods[(int)task.itemCategory] = 100;
 
+        int removed = m_TaskOrder.IndexOf(task.itemCategory);
         m_TaskOrder.Remove(task.itemCategory);
+        // The index already points past the demand just met; the removal shifts the rest down.
+        if (removed >= 0 && removed < m_CurrentTaskIndex)
+            m_CurrentTaskIndex--;
         if (m_TaskOrder.Count != 0)
             m_CurrentTaskIndex %= m_TaskOrder.Count;
 

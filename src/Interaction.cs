@@ -100,9 +100,10 @@ public class Interaction : MonoBehaviour
     public void InteractMouseHold(bool holding)
     {
         // Releasing ends the current hold and returns without casting a ray.
-        if (!holding && _previousHold != null)
+        if (!holding)
         {
-            _previousHold.GetComponent<IInteractTrigger>()?.InteractHoldEnd();
+            if (_previousHold != null) _previousHold.GetComponent<IInteractTrigger>()?.InteractHoldEnd();
+            _previousHold = null;
             return;
         }
 

@@ -1,0 +1,51 @@
+// Job 26 (menu creatures hop and wander) and issue 7 items 8 and 9 (MenuBehavior's target choice).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using A = MenuBehavior.Action;
+
+public class MenuTests
+{
+    [Fact] // job 26
+    public void Menu_creatures_hop_and_wander_to_items()
+    {
+        var s = MenuScene.Build();
+        var start = s.Creatures.Select(c => c.transform.position).ToArray();
+        var top = new float[4];
+        bool moved = false, atItem = false;
+        for (int f = 0; f < 600; f++)
+        {
+            Host.Step();
+            for (int i = 0; i < 4; i++) top[i] = Mathf.Max(top[i], s.Creatures[i].transform.position.y);
+            moved |= s.Creatures.Any(c => MenuScene.ActionOf(c) == A.MoveToTarget);
+            atItem |= s.Creatures.Any(c => MenuScene.ActionOf(c) == A.InteractItem
+                && s.Items.Any(it => (it.transform.position - c.transform.position).magnitude < 1f));
+        }
+        Assert.All(top, y => Assert.True(y > 0.8f, "hopped"));
+        for (int i = 0; i < 4; i++)
+        {
+            var d = s.Creatures[i].transform.position - start[i];
+            Assert.True(new Vector2(d.x, d.z).magnitude > 0.5f, s.Creatures[i].name + " wandered");
+        }
+        Assert.True(moved && atItem);
+        DemoTests.NoException();
+    }
+
+    [Fact] // issue 7 item 8: after 10 s of Default the random target may be a creature
+    public void Menu_creature_can_take_a_creature_as_its_target()
+    {
+        var s = MenuScene.Build();
+        Assert.True(Host.RunUntil(() => s.Creatures.Any(c => MenuScene.ActionOf(c) == A.InteractCreature), 20f));
+        DemoTests.NoException();
+    }
+
+    [Fact] // issue 7 item 9: no "Object"-tagged item in the scene
+    public void Menu_without_items_creatures_still_take_targets_without_exceptions()
+    {
+        var s = MenuScene.Build();
+        foreach (var it in s.Items) Object.Destroy(it);
+        Host.Run(12f);
+        DemoTests.NoException();
+        Assert.Contains(s.Creatures, c => MenuScene.ActionOf(c) == A.InteractCreature || MenuScene.ActionOf(c) == A.MoveToTarget);
+    }
+}
