@@ -14,11 +14,6 @@ public class PopupManager : Singleton<PopupManager>
     {
         PopupManager manager = Instance;
         GameObject go = Instantiate(prefab, manager.m_Center ? manager.m_Center : manager.transform);
-        Popup popup = go.GetComponent<Popup>();
-        if (popup == null)
-        {
-            popup = go.AddComponent<Popup>();
-        }
-        return popup;
+        return go.GetComponent<Popup>();
     }
 }
