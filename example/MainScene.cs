@@ -169,12 +169,6 @@ public class MainScene
         catalogue = UI(cv, "Catalogue", "CataloguePanel");
         foreach (var it in new[] { banana, ball, coffee }) Text(catalogue, it.name, it.objname);
         catalogue.SetActive(false);
-        Add<Button>(shopTab).onClick.AddListener(() =>
-        {
-            if (disableInventory.value) return;
-            GameManager.Instance.catalogueOpen = !GameManager.Instance.catalogueOpen;
-            catalogue.SetActive(GameManager.Instance.catalogueOpen);
-        });
         inventoryTab.value = shopTab;
         storageUI = UI(cv, "StorageUI", "StoragePanel");
         storageDisplayParent = UI(storageUI, "Items");
@@ -244,6 +238,9 @@ public class MainScene
         gameManager = Add<GameManager>(gm);
         gameManager.m_DayLength = 20;
         gameManager.m_DisableDayCycle.SetAsset(disableDayCycle);
+        gameManager.m_CataloguePanel = catalogue;
+        gameManager.m_DisableInventory.SetAsset(disableInventory);
+        Add<Button>(shopTab).onClick.AddListener(gameManager.ToggleCatalogue);
         Add<AudioSource>(gm);
         soundManager = Add<SoundManager>(gm);
         soundManager.m_Clips = new[] { storageClip, successClip, failClip };

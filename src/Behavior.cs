@@ -431,7 +431,7 @@ public class Behavior : MonoBehaviour
             }
 
             //Reached our target
-            if (DistToObject(target) < 0.35f)
+            if (target != null && DistToObject(target) < 0.35f)
             {
                 weight = 0;
             }

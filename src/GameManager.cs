@@ -16,6 +16,11 @@ public class GameManager : Singleton<GameManager>
 
     public float currentTime;
     public bool catalogueOpen;
+    public GameObject m_CataloguePanel;
+    /// <summary>
+    /// While set, the catalogue can't be opened or closed.
+    /// </summary>
+    public BoolReader m_DisableInventory;
 
     public Relay DayStartEvent = new Relay();
     public Relay DayEndingEvent = new Relay();
@@ -35,6 +40,16 @@ public class GameManager : Singleton<GameManager>
         dayEnded = false;
         m_DayFinished = false;
         DayStartEvent.Dispatch();
+    }
+
+    /// <summary>
+    /// Called by the shop tab's button: opens or closes the catalogue.
+    /// </summary>
+    public void ToggleCatalogue()
+    {
+        if (m_DisableInventory.value) return;
+        catalogueOpen = !catalogueOpen;
+        m_CataloguePanel.SetActive(catalogueOpen);
     }
 
     void Update()

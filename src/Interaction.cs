@@ -60,8 +60,15 @@ public class Interaction : MonoBehaviour
 
         if (_countOverlapCollidersFrame > 0)
         {
-            // Uses the first collider the query returned; the buffer is not sorted by distance.
-            _overlapCollidersFrame[0]?.GetComponent<IInteractTrigger>().Interact();
+            // The buffer is not sorted by distance, so the nearest collider is picked from it.
+            var nearest = _overlapCollidersFrame[0];
+            for (int i = 1; i < _countOverlapCollidersFrame; i++)
+            {
+                if (Vector3.Distance(transform.position, _overlapCollidersFrame[i].transform.position) <
+                    Vector3.Distance(transform.position, nearest.transform.position))
+                    nearest = _overlapCollidersFrame[i];
+            }
+            nearest?.GetComponent<IInteractTrigger>().Interact();
         }
     }
 

@@ -443,7 +443,12 @@ public class MenuBehavior : MonoBehaviour
 
     GameObject FindRandomCreatureTarget()
     {
-        GameObject[] objects = GameObject.FindGameObjectsWithTag("Monster");
+        // Every creature but this one; none means no target.
+        GameObject[] objects = System.Array.FindAll(GameObject.FindGameObjectsWithTag("Monster"), o => o != gameObject);
+        if (objects.Length == 0)
+        {
+            return null;
+        }
         int randomIndex = Random.Range(0, objects.Length);
         return objects[randomIndex];
     }

@@ -74,11 +74,7 @@ public class ShopDispenser : MonoBehaviour, IInteractTrigger
         m_PurchasedItem.value = m_Item;
     }
 
-    public void InteractHoldStart()
-    {
-        Interact();
-    }
-
+    public void InteractHoldStart() { }
     public void InteractHoverEnter() { }
     public void InteractHoverHold() { }
     public void InteractHoverLeave() { }

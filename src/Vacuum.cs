@@ -9,9 +9,8 @@ public class Vacuum : MonoBehaviour
     public GameObject target;
 
     /// <summary>
-    /// Where the held object is carried; m_HoldOffset from the player when unset.
+    /// Where the held object is carried, from the player.
     /// </summary>
-    public Transform m_HoldPoint;
     public Vector3 m_HoldOffset = new Vector3(0, 1, 1.2f);
     /// <summary>
     /// Speed a throw releases the held object with, forward and a little up.
@@ -82,7 +81,7 @@ public class Vacuum : MonoBehaviour
 
     Vector3 HoldPosition()
     {
-        return m_HoldPoint ? m_HoldPoint.position : transform.TransformPoint(m_HoldOffset);
+        return transform.TransformPoint(m_HoldOffset);
     }
 
     void Release(Vector3 velocity)

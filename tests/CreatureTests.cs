@@ -67,12 +67,15 @@ public class CreatureTests
         Host.Run(4);
         Assert.Contains("Jump", anim.stateHistory);
         Assert.Equal(A.Default, b.Act());
+        Assert.Null(G.Priv<GameObject>(b.GetComponent<Behavior>(), "target"));
+        // issue 11 item 2: with no target yet, an item just dropped within 3 units draws it
         var banana = s.Put(s.Buy(s.bananaDispenser), 7, 1);
-        Host.Run(0.5f);
+        Assert.True(Host.RunUntil(() => b.Act() == A.InteractItem, 1));
         b.M()[0] = 20;
         s.PickUp(b);
         Assert.True(Host.RunUntil(() => b.Act() == A.IsHeld, 0.12f));
-        s.Put(b, 3.5f, 1);
+        Host.Run(5); // past the cooldown of the actions it left
+        s.Put(b, 3f, 1);
         Assert.True(Host.RunUntil(() => b.Act() == A.MoveToTarget, 2));
         Assert.Equal("Walk", anim.currentState);
         float x = b.transform.position.x;

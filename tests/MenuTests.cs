@@ -31,21 +31,33 @@ public class MenuTests
         DemoTests.NoException();
     }
 
-    [Fact] // issue 7 item 8: after 10 s of Default the random target may be a creature
-    public void Menu_creature_can_take_a_creature_as_its_target()
+    static GameObject Target(MenuBehavior c) => G.Priv<GameObject>(c, "target");
+
+    [Fact] // issue 7 item 8, issue 11 item 3: after 10 s of Default the random target may be another creature, never itself
+    public void Menu_creature_can_take_another_creature_as_its_target()
     {
         var s = MenuScene.Build();
-        Assert.True(Host.RunUntil(() => s.Creatures.Any(c => MenuScene.ActionOf(c) == A.InteractCreature), 20f));
+        bool other = false, self = false;
+        for (int f = 0; f < 1000; f++)
+        {
+            Host.Step();
+            other |= s.Creatures.Any(c => Target(c) != null && Target(c) != c.gameObject && Target(c).tag == "Monster");
+            self |= s.Creatures.Any(c => Target(c) == c.gameObject);
+        }
+        Assert.True(other && !self);
         DemoTests.NoException();
     }
 
-    [Fact] // issue 7 item 9: no "Object"-tagged item in the scene
+    [Fact] // issue 7 item 9: no "Object"-tagged item in the scene; issue 11 item 3: a lone creature takes no target
     public void Menu_without_items_creatures_still_take_targets_without_exceptions()
     {
         var s = MenuScene.Build();
         foreach (var it in s.Items) Object.Destroy(it);
         Host.Run(12f);
         DemoTests.NoException();
-        Assert.Contains(s.Creatures, c => MenuScene.ActionOf(c) == A.InteractCreature || MenuScene.ActionOf(c) == A.MoveToTarget);
+        Assert.Contains(s.Creatures, c => Target(c) != null);
+        foreach (var c in s.Creatures.Skip(1)) Object.Destroy(c.gameObject);
+        Assert.False(Host.RunUntil(() => Target(s.Creatures[0]) == s.Creatures[0].gameObject, 12f));
+        DemoTests.NoException();
     }
 }

@@ -71,6 +71,20 @@ public class TutorialTests
     }
 
     [Fact]
+    public void Catalogue_ShopTabToggles_RefusedWhileInventoryLocked()
+    {
+        var s = PlayKit.Scene(true);
+        s.disableInventory.value = true;
+        s.ClickShopTab(); Host.Step();
+        Assert.False(s.gameManager.catalogueOpen || s.catalogue.activeSelf);
+        s.disableInventory.value = false;
+        s.ClickShopTab(); Host.Step();
+        Assert.True(s.gameManager.catalogueOpen && s.catalogue.activeSelf);
+        s.ClickShopTab(); Host.Step();
+        Assert.False(s.gameManager.catalogueOpen || s.catalogue.activeSelf);
+    }
+
+    [Fact]
     public void Popup_DismissedOnEvent_WaitUntilPopupDismissedWaits()
     {
         var s = PlayKit.Scene();
