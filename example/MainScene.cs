@@ -3,7 +3,6 @@
 // Build() resets the host, builds everything under inactive roots, points every SmartData reference
 // at its asset and activates the roots. The helpers give the player's input from the host side.
 using System.Collections.Generic;
-using System.Reflection;
 using SmartData.SmartBehaviorMap.Data;
 using SmartData.SmartBool.Data;
 using SmartData.SmartCanvas.Data;
@@ -12,6 +11,7 @@ using SmartData.SmartGameObject.Data;
 using SmartData.SmartShopItem.Data;
 using TMPro;
 using UnityEngine;
+using static ExampleKit;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -80,11 +80,8 @@ public class MainScene
     }
 
     // ================= building =================
-    static T Asset<T>(string name) where T : ScriptableObject { var a = ScriptableObject.CreateInstance<T>(); a.name = name; return a; }
     static Sprite Sp(string name) => new Sprite { name = name };
     static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
-    static void SetPrivate(object o, string field, object v) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
 
     GameObject Root(string name, Vector3 pos, string tag = null, int layer = 0)
     {
@@ -321,7 +318,7 @@ public class MainScene
         var amb = Root("Ambience", new Vector3(0, 3, 8));
         Add<AudioSource>(amb);
         ambience = Add<RandomSFX>(amb);
-        SetPrivate(ambience, "audioClip", new AudioClip { name = "Birds" });
+        Set(ambience, "audioClip", new AudioClip { name = "Birds" });
 
         tutorial = Add<Tutorial01>(Root("Tutorial", Vector3.zero));
         WireTutorial();
@@ -388,7 +385,7 @@ public class MainScene
         c.m_LeavingCreature.SetAsset(leavingCreature);
         c.lifespanMin = isBoss ? 40 : 12;
         c.lifespanMax = isBoss ? 50 : 16;
-        SetPrivate(c, "landingClip", landingClip);
+        Set(c, "landingClip", landingClip);
         var moods = Add<Moods>(go);
         moods.paused = paused;
         moods.DisableMoods = disableMoods;

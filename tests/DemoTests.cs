@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using SmartData.Abstract;
 using SmartData.SmartBehaviorMap; using SmartData.SmartBehaviorMap.Components; using SmartData.SmartBehaviorMap.Data;
 using SmartData.SmartCanvas; using SmartData.SmartCanvas.Components; using SmartData.SmartCanvas.Data;
@@ -16,7 +15,6 @@ using Btn = UnityEngine.EventSystems.PointerEventData.InputButton;
 
 public class DemoTests
 {
-    internal static void NoException() => Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception:"));
     static float Fade(DemoScene s) => s.FocusMaterial.GetFloat("_Fade");
 
     [Fact] // job 16
@@ -39,7 +37,7 @@ public class DemoTests
         Host.Run(1.1f);
         Assert.Equal(.95f, Fade(s), 3);
         Assert.Single(Host.Log, l => l == "Log: Paused!");
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 24
@@ -57,7 +55,7 @@ public class DemoTests
         Assert.Equal(.95f, Fade(s), 3);
         Host.Run(1.2f);
         Assert.Equal(0f, Fade(s), 3);
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 24: a second DemoFocus kills the running sequence (else its fade-down fights the new one)
@@ -79,7 +77,7 @@ public class DemoTests
         Host.Step();
         Assert.False(fx.enabled);
         Assert.Equal(blits, Graphics.BlitCount);
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 30
@@ -96,7 +94,7 @@ public class DemoTests
         UnityEngine.Object.Destroy(copy);
         Host.Step();
         Assert.Equal(4, Host.Log.Count(l => l.Contains("for Demo Lifetime")));
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 31
@@ -111,7 +109,7 @@ public class DemoTests
         Assert.Equal(x, s.Character.transform.position.x);
         Assert.Contains("Log: Game Paused!", Host.Log);
         Assert.Contains("Log: Paused!", Host.Log);
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 31: OnDisable drops the binding, OnEnable binds again
@@ -126,7 +124,7 @@ public class DemoTests
         s.Events.PauseGame();
         Assert.True(s.Character.Paused);
         Assert.Single(Host.Log, l => l == "Log: Paused!");
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 32
@@ -137,7 +135,7 @@ public class DemoTests
         int v = (int)((Mathf.Sin(1.48f) + 1) / 2 * 100);
         Assert.Equal(v, s.Volume.value);
         Assert.Contains("VolumeDisplay \"Volume: " + v + "\"", Host.Screen());
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 33
@@ -153,7 +151,7 @@ public class DemoTests
         Assert.Contains("CreatureList \"Active Creatures\n---------------\n\"", Host.Screen());
         s.CreatureList.PrintActiveCreatures();
         Assert.Equal("Log: Active Creatures\n---------------\n", Host.Log.Last());
-        NoException();
+        G.NoException();
     }
 
     [Fact] // job 35
@@ -168,8 +166,7 @@ public class DemoTests
     }
 
     // ---- job 34: the game's generated SmartData types, wired as the inspector would (private UnityEvents) ----
-    static UnityEvent<T> Ev<T>(object r, string f) => (UnityEvent<T>)r.GetType().GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(r);
-    static List<T> Heard<T>(object r, string f) { var l = new List<T>(); Ev<T>(r, f).AddListener(l.Add); return l; }
+    static List<T> Heard<T>(object r, string f) { var l = new List<T>(); G.Priv<UnityEvent<T>>(r, f).AddListener(l.Add); return l; }
     static GameObject Go() => new GameObject("smart");
 
     /// <summary>Var through the write and read components, const through a reader, multi element through a writer.</summary>
@@ -253,7 +250,7 @@ public class DemoTests
         Reads<PersonalityMap, BehaviorMapVar, BehaviorMapReader, ReadSmartBehaviorMap>(ScriptableObject.CreateInstance<BehaviorMapVar>(), a);
         MultiRefs<PersonalityMap, BehaviorMapVar, BehaviorMapMulti, BehaviorMapMultiReader, BehaviorMapMultiWriter>(a, r => r);
         Sets<PersonalityMap, BehaviorMapSet, BehaviorMapSetWriter, WriteSmartBehaviorMapSet>(a, typeof(ReadSmartBehaviorMapSet));
-        NoException();
+        G.NoException();
     }
 
     [Fact]
@@ -265,7 +262,7 @@ public class DemoTests
         Reads<Canvas, CanvasVar, CanvasReader, ReadSmartCanvas>(ScriptableObject.CreateInstance<CanvasVar>(), a);
         MultiRefs<Canvas, CanvasVar, CanvasMulti, CanvasMultiReader, CanvasMultiWriter>(a, r => r);
         Sets<Canvas, CanvasSet, CanvasSetWriter, WriteSmartCanvasSet>(a, typeof(ReadSmartCanvasSet));
-        NoException();
+        G.NoException();
     }
 
     [Fact]
@@ -279,7 +276,7 @@ public class DemoTests
         Reads<Creature, CreatureVar, CreatureReader, ReadSmartCreature>(ScriptableObject.CreateInstance<CreatureVar>(), a);
         MultiRefs<Creature, CreatureVar, CreatureMulti, CreatureMultiReader, CreatureMultiWriter>(a, r => r);
         Sets<Creature, CreatureSet, CreatureSetWriter, WriteSmartCreatureSet>(a, typeof(ReadSmartCreatureSet));
-        NoException();
+        G.NoException();
     }
 
     [Fact]
@@ -291,7 +288,7 @@ public class DemoTests
         Reads<GameObject, GameObjectVar, GameObjectReader, ReadSmartGameObject>(ScriptableObject.CreateInstance<GameObjectVar>(), a);
         MultiRefs<GameObject, GameObjectVar, GameObjectMulti, GameObjectMultiReader, GameObjectMultiWriter>(a, r => r);
         Sets<GameObject, GameObjectSet, GameObjectSetWriter, WriteSmartGameObjectSet>(a, typeof(ReadSmartGameObjectSet));
-        NoException();
+        G.NoException();
     }
 
     [Fact]
@@ -301,6 +298,6 @@ public class DemoTests
         ShopItem a = ScriptableObject.CreateInstance<ShopItem>(), b = ScriptableObject.CreateInstance<ShopItem>();
         Values<ShopItem, ShopItemVar, ShopItemConst, ShopItemMulti, ShopItemReader, ShopItemWriter, WriteSmartShopItem>(a, b);
         Sets<ShopItem, ShopItemSet, ShopItemSetWriter, WriteSmartShopItemSet>(a);
-        NoException();
+        G.NoException();
     }
 }

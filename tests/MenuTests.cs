@@ -28,7 +28,7 @@ public class MenuTests
             Assert.True(new Vector2(d.x, d.z).magnitude > 0.5f, s.Creatures[i].name + " wandered");
         }
         Assert.True(moved && atItem);
-        DemoTests.NoException();
+        G.NoException();
     }
 
     static GameObject Target(MenuBehavior c) => G.Priv<GameObject>(c, "target");
@@ -45,7 +45,7 @@ public class MenuTests
             self |= s.Creatures.Any(c => Target(c) == c.gameObject);
         }
         Assert.True(other && !self);
-        DemoTests.NoException();
+        G.NoException();
     }
 
     [Fact] // issue 7 item 9: no "Object"-tagged item in the scene; issue 11 item 3: a lone creature takes no target
@@ -54,10 +54,10 @@ public class MenuTests
         var s = MenuScene.Build();
         foreach (var it in s.Items) Object.Destroy(it);
         Host.Run(12f);
-        DemoTests.NoException();
+        G.NoException();
         Assert.Contains(s.Creatures, c => Target(c) != null);
         foreach (var c in s.Creatures.Skip(1)) Object.Destroy(c.gameObject);
         Assert.False(Host.RunUntil(() => Target(s.Creatures[0]) == s.Creatures[0].gameObject, 12f));
-        DemoTests.NoException();
+        G.NoException();
     }
 }

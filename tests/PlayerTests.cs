@@ -15,7 +15,6 @@ static class PlayKit
         if (stop) s.tutorial.StopTutorial();
         return s;
     }
-    public static void Clean() => Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception:"));
     public static bool Logged(string line, int from = 0) => Host.Log.Skip(from).Contains(line);
     public static int Items() => GameObject.FindGameObjectsWithTag("Object").Length;
     public static Popup Popup(string name) => Object.FindObjectsOfType<Popup>().FirstOrDefault(p => p.name == name + "(Clone)");
@@ -69,7 +68,7 @@ public class PlayerTests
         s.interaction.InteractMouseHold(false); Host.Step();
         Assert.Equal(n + 2, PlayKit.Items());
         Assert.NotNull(s.Buy(s.coffeeDispenser));
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -98,7 +97,7 @@ public class PlayerTests
         Assert.Equal(new[] { "B:HoldStart", "B:HoldEnd" }, Do(() => { i.InteractMouseHold(true); i.InteractMouseHold(false); }));
         Assert.Empty(Do(() => { At(null); i.InteractMouseClick(); }));
         Assert.Equal(new[] { "A:Interact" }, Do(() => { At(A); i.InteractMouseClick(); }));
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -115,7 +114,7 @@ public class PlayerTests
         s.WalkTo(Vector3.zero); Host.Run(0.1f);
         Assert.False(s.storageUI.activeSelf);
         Assert.True(PlayKit.Logged("Log: Exit", from));
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -146,7 +145,7 @@ public class PlayerTests
         Assert.False(bart.GetComponent<Creature>().isHeld || bart.GetComponent<Creature>().isGrounded);
         Host.Run(0.3f);
         Assert.True(bart.transform.position.z > 0);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -165,7 +164,7 @@ public class PlayerTests
         Assert.True(Vector3.Distance(d.m_Outlet.position, ball.transform.position) < 0.5f);
         Assert.Same(s.ball, raised);
         Assert.Same(s.ball, s.purchased.value);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -181,7 +180,7 @@ public class PlayerTests
         s.coffeeDispenser.m_DisablePurchase = true;
         Assert.Null(s.Buy(s.coffeeDispenser));
         Assert.Null(s.purchased.value);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -196,7 +195,7 @@ public class PlayerTests
         s.buildModeHammer.enabled = false;
         s.PickUp(s.hammer);
         Assert.False(s.buildMode.value);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -213,7 +212,7 @@ public class PlayerTests
         Assert.True(dispLabel.activeSelf);
         Input.mousePosition = PlayKit.Sky; Host.Step();
         Assert.False(dispLabel.activeSelf);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -223,7 +222,7 @@ public class PlayerTests
         s.ClickEntry(s.grumpo);
         Assert.Equal("Grumpo", s.attendance.m_DetailText.text);
         Assert.Same(s.grumpo.KnownSprite, s.attendance.m_DetailImage.sprite);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -242,7 +241,7 @@ public class PlayerTests
         Host.Run(4);
         Assert.InRange(amb.Count - before, 2, 4);
         Assert.All(amb, c => Assert.Equal("Birds", c.name));
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -257,6 +256,6 @@ public class PlayerTests
         Host.Step();
         Assert.Equal(1f, Offset("Mouth").x, 3);
         Assert.Equal(0.5f, Offset("Mouth").y, 3);
-        PlayKit.Clean();
+        G.NoException();
     }
 }

@@ -67,7 +67,7 @@ public class TutorialTests
         Assert.True(s.coffeeDispenser.gameObject.activeSelf && !s.coffeeDispenser.m_DisableBuild && !s.ballDispenser.m_DisablePurchase);
         Assert.Null(s.hintTarget.value);
         Assert.Equal(0, s.popupCenter.transform.childCount);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -97,7 +97,7 @@ public class TutorialTests
         s.tutorial.StopTutorial(); Host.Step();
         Assert.True(popup == null);
         Assert.True(done);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -109,7 +109,7 @@ public class TutorialTests
         Assert.True(popup != null);
         s.Buy(s.bananaDispenser); Host.Step();
         Assert.True(popup == null);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -126,7 +126,7 @@ public class TutorialTests
         Assert.Equal(1, PlayKit.Count("SecondDayReadyPopup"));
         Assert.Equal(0, PlayKit.Count("DayEndPopup"));
         Assert.True(s.disableParents.value);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -148,7 +148,7 @@ public class TutorialTests
         s.hints.enabled = false; s.hints.enabled = true;
         s.gameManager.StartDay();
         Assert.Equal(2, PlayKit.Count("StorageHintPopup"));
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -174,7 +174,7 @@ public class TutorialTests
         SendHome(s, bart);
         Assert.True(bart == null);
         Assert.Single(s.Creatures());
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -201,7 +201,7 @@ public class TutorialTests
         Assert.True(PlayKit.Logged("Log: Door Trigger Entered"));
         Assert.True(bart == null);
         Assert.Same(kid, s.Creatures().Single());
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -219,7 +219,7 @@ public class TutorialTests
         Assert.True(ys.Max() - ys.Min() > 10);
         Host.Run(1.1f);
         Assert.True(p == null);
-        PlayKit.Clean();
+        G.NoException();
     }
 
     [Fact]
@@ -243,6 +243,6 @@ public class TutorialTests
         Assert.NotEqual(c1, r.material.GetColor("_EmissionColor").ToString());
         s.tutorial.StopTutorial(); Host.Step();
         Assert.False(r.enabled);
-        PlayKit.Clean();
+        G.NoException();
     }
 }
