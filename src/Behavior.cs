@@ -31,6 +31,8 @@ public class Behavior : MonoBehaviour
     GameObject target;
     float speed = 0.1f;
     Vector3 movementSavedOnPause;
+    // Set while the body is frozen for a pause; a creature at rest saves a zero velocity.
+    bool frozenOnPause;
 
     [Sirenix.OdinInspector.ShowInInspector]
     [Sirenix.OdinInspector.ReadOnly]
@@ -107,11 +109,12 @@ public class Behavior : MonoBehaviour
         {
             // First unpaused frame after a pause: restore the velocity and gravity frozen at the
             // bottom of Update.
-            if (movementSavedOnPause != Vector3.zero)
+            if (frozenOnPause)
             {
                 gameObject.GetComponent<Rigidbody>().useGravity = true;
                 gameObject.GetComponent<Rigidbody>().velocity = movementSavedOnPause;
                 movementSavedOnPause = Vector3.zero;
+                frozenOnPause = false;
             }
 
             timeOnCurr += Time.deltaTime;
@@ -240,8 +243,9 @@ public class Behavior : MonoBehaviour
 
         //Want to prevent movement during paused game
 
-        if (paused && movementSavedOnPause == Vector3.zero)
+        if (paused && !frozenOnPause)
         {
+            frozenOnPause = true;
             movementSavedOnPause = gameObject.GetComponent<Rigidbody>().velocity;
             gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
             gameObject.GetComponent<Rigidbody>().useGravity = false;
@@ -1234,10 +1238,9 @@ public class Behavior : MonoBehaviour
             // current one.
             if (i != (int)Action.Default && i != (int)Action.IsHeld && i != (int)currentAction && (Time.time - lastTimeonAction[i]) < 5 && lastTimeonAction[i] != 0f)
             {
-                // Divisor is the time left in the cooldown: for example left 1 second ago,
-                // 80/(5-1) = 20; under 1 second left the divisor drops below 1 and raises the
-                // weight.
-                weights[i] = (int)((float)weights[i] / (5f - (Time.time - lastTimeonAction[i])));
+                // Divisor is the time left in the cooldown, at least 1: for example left 1
+                // second ago, 80/(5-1) = 20; in the last second the weight is kept as it is.
+                weights[i] = (int)((float)weights[i] / Mathf.Max(1f, 5f - (Time.time - lastTimeonAction[i])));
             }
         }
     }

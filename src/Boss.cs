@@ -110,6 +110,7 @@ public class Boss : MonoBehaviour
             else if (i == 2)
             {
                 BossRevert();
+                return;
             }
         }
 

@@ -55,5 +55,11 @@ public class DirectionHint : MonoBehaviour
         m_Mat.SetColor(EmissionColor, m_PulseColor * m_PulseCurve.Evaluate(Time.time));
     }
 
+    private void OnDestroy()
+    {
+        // The material instance made in Awake belongs to this object alone.
+        Destroy(m_Mat);
+    }
+
    
 }

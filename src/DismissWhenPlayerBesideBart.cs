@@ -20,6 +20,8 @@ public class DismissWhenPlayerBesideBart : MonoBehaviour
         if (Vector3.Distance(m_Player.value.transform.position, m_Bart.value.transform.position) <= m_Distance)
         {
             StartCoroutine(WaitDismiss());
+            // One dismissal is enough; the coroutine runs on while this is disabled.
+            enabled = false;
         }
     }
 }

@@ -16,8 +16,11 @@ public class FlashImageColor : MonoBehaviour
     public void StartFlashing()
     {
         var image = GetComponent<Image>();
-        // The starting color is stored here so StopFlashing can tween back to it.
-        m_OriginalColor = image.color;
+        // The starting color is stored here so StopFlashing can tween back to it; a start while
+        // already flashing keeps it and replaces the running loop.
+        if (m_Sequence == null || !m_Sequence.IsActive())
+            m_OriginalColor = image.color;
+        m_Sequence?.Kill();
         
         image.color = m_Color2;
         

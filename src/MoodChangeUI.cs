@@ -15,7 +15,8 @@ public class MoodChangeUI : MonoBehaviour
 
     private bool active;
 
-    private float prev;
+    // NaN until the first check, which only records the sum and shows no marker.
+    private float prev = float.NaN;
 
     private float timer;
     private float timeSlice = 1f; //Check this often

@@ -98,6 +98,21 @@ public class BossTests
         Assert.True(Host.RunUntil(() => boss.mood == BossMood.Done, 0.1f));
     }
 
+    // issue 16 find 2: reverting with demands left still assigned the next one, which then failed
+    [Fact]
+    public void Boss_MoodsRecoverWithDemandsLeft_RevertsWithoutANewDemand()
+    {
+        var (s, g, boss) = Active();
+        var t = g.GetComponent<CreatureTask>();
+        Host.Step();
+        g.M()[1] = g.M()[2] = 95;
+        s.Feed(g, s.banana);
+        Assert.True(Host.RunUntil(() => boss.mood == BossMood.Done, 0.5f));
+        Host.Run(0.5f);
+        Assert.Null(t.m_TaskedItem);
+        G.NoException();
+    }
+
     // issue 7.2 and 7.4: an active Boss with no item in the scene threw on every decision.
     [Fact]
     public void Boss_ActiveWithNoItemInTheScene_KeepsDeciding()

@@ -103,6 +103,11 @@ public class CreatureTests
         Host.Run(3);
         Assert.Equal(A.Default, b.Act());
         Assert.True(Host.RunUntil(() => b.Act() == A.Sleep, 2));
+        // issue 15 find 14: in the cooldown's last second a weak sleep (15 < Default's 30) was multiplied
+        s.PickUp(b);
+        b.M()[2] = 35;
+        s.Put(b, 4, 1);
+        Assert.False(Host.RunUntil(() => b.Act() == A.Sleep, 6));
         G.NoException();
     }
 
@@ -184,6 +189,14 @@ public class CreatureTests
         Assert.True(body.velocity.magnitude > 1 && body.useGravity);
         Host.Run(0.5f);
         Assert.True((b.transform.position - p).magnitude > 1);
+        // issue 15 find 13: paused at rest, gravity was never given back
+        Host.Run(3);
+        body.velocity = Vector3.zero;
+        s.gamePaused.Dispatch();
+        Host.Run(0.5f);
+        s.gamePaused.Dispatch();
+        Host.Step();
+        Assert.True(body.useGravity);
         G.NoException();
     }
 

@@ -70,6 +70,23 @@ public class TutorialTests
         G.NoException();
     }
 
+    // issue 16 find 8: stopped between the first and the third task, the first dispenser stayed locked
+    [Fact]
+    public void Tutorial_StoppedAfterFirstTask_FirstDispenserSellsAgain()
+    {
+        var s = PlayKit.Scene();
+        var bart = s.activeBart.value;
+        s.WalkTo(bart, 0.7f); s.PickUp(bart); Host.Run(0.5f);
+        s.Face(Vector3.zero); s.Throw(); Host.Run(1.5f);
+        s.ClickShopTab(); Host.Run(0.5f);
+        s.ClickShopTab(); Host.Run(0.5f);
+        s.Feed(bart, s.banana);
+        Assert.True(Host.RunUntil(() => PlayKit.Logged("Log: First task finished"), 2));
+        s.tutorial.StopTutorial();
+        Assert.NotNull(s.Buy(s.bananaDispenser));
+        G.NoException();
+    }
+
     [Fact]
     public void Catalogue_ShopTabToggles_RefusedWhileInventoryLocked()
     {

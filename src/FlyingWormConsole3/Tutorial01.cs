@@ -115,11 +115,11 @@ using SmartData.SmartEvent;
 
         IEnumerator TutorialDriver()
         {
-            // Walking stays enabled from the start; every other feature is locked until its step
-            // or until StopTutorial.
+            // Walking and picking up stay enabled from the start, since the first step needs both;
+            // every other feature is locked until its step or until StopTutorial.
             m_DisableWASD.value = false;
             m_DisableInventory.value = true;
-            m_DisablePickingUp.value = true;
+            m_DisablePickingUp.value = false;
             m_DisableMoods.value = true;
             m_DisableParents.value = true;
             m_DisableMoodDraining.value = true;
@@ -205,8 +205,10 @@ using SmartData.SmartEvent;
                         thrownAway = true;
                     }
                 });
-                m_ThrownTarget.relay.AddOnce(onThrown);
+                // Stays bound until the creature itself is thrown; other throws are ignored.
+                m_ThrownTarget.relay.AddListener(onThrown);
                 yield return new WaitUntil(() => thrownAway);
+                m_ThrownTarget.relay.RemoveListener(onThrown);
                 popup.Dismiss();
             }
 
@@ -388,6 +390,7 @@ using SmartData.SmartEvent;
         /// </summary>
         public void StopTutorial()
         {
+            m_FirstDesireDispenser.m_DisablePurchase = false;
             m_SecondUnbuiltDispenser.m_DisablePurchase = false;
             m_DisableWASD.value = false;
             m_DisableInventory.value = false;
