@@ -88,9 +88,9 @@ public class Boss : MonoBehaviour
     }
     void BossStart()
     {
-        // Mood 1 reaching 0 turns the boss; until then it drains faster over time, since
+        // Boredom reaching 0 turns the boss; until then it drains faster over time, since
         // timePassed*alpha grows every frame.
-        if (GetComponent<Moods>().moods[1] <= 0)
+        if (GetComponent<Moods>().moods[(int)EMoods.boredom] <= 0)
         {
             BossTransform();
         }

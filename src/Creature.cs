@@ -235,8 +235,8 @@ public class Creature : MonoBehaviour
 
     public int GetScore()
     {
-        // Score uses only mood index 1; for example a mood of 80 with a modifier of 1.5 gives 120.
-        return (int)(GetComponent<Moods>().moods[1] * monsterType.ValueModifier);
+        // Score uses only boredom; for example a mood of 80 with a modifier of 1.5 gives 120.
+        return (int)(GetComponent<Moods>().moods[(int)EMoods.boredom] * monsterType.ValueModifier);
     }
 
 

@@ -226,7 +226,7 @@ using SmartData.SmartEvent;
                 GameManager.Instance.catalogueOpen == false);
             // Player uses inventory to place first desire item.
             {
-                m_ActiveBart.value.GetComponent<Moods>().moods[0] = 11f;
+                m_ActiveBart.value.GetComponent<Moods>().moods[(int)EMoods.hunger] = 11f;
                 CreatureTask creatureTask = m_ActiveBart.value.GetComponent<CreatureTask>();
                 creatureTask.AssignTask(m_FirstTask, -1f);
                 GameObject pointer = HighlightPointer.SpawnPointer(m_PointerPrefab, m_FirstTaskDispenser.transform, -1f);
