@@ -8,7 +8,7 @@ public class BossTests
     /// <summary>The Boss taken in at (x, z), ball dispenser built; waits until it turns Active.</summary>
     internal static (MainScene, GameObject, Boss) Active(float x = 4, float z = 1)
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.BuildDispenser(s.ballDispenser);
         var g = s.New(s.boss, x, z);
         var boss = g.GetComponent<Boss>();
@@ -18,11 +18,11 @@ public class BossTests
 
     static int Scored(int points) => Host.Log.Count(l => l == $"Log: Scored {points}");
 
-    // ---- job 2: the Boss ----
+    // ---- the Boss ----
     [Fact]
     public void Boss_TurnsActiveWhenBored_DemandsEachCategoryInTurn_ScoresAndReverts()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.BuildDispenser(s.ballDispenser);
         var g = s.New(s.boss, 4, 1);
         var boss = g.GetComponent<Boss>();
@@ -30,7 +30,7 @@ public class BossTests
         var body = g.GetComponentInChildren<Renderer>().material;
         Host.Run(2);
         Assert.Equal(BossMood.Start, boss.mood);
-        Assert.True(g.M()[1] < 90 && g.M()[0] > 98);
+        Assert.True(g.MoodValues()[1] < 90 && g.MoodValues()[0] > 98);
         Assert.False(t.HasActiveTask());
         Assert.True(Host.RunUntil(() => boss.mood == BossMood.Active, 6));
         Assert.Equal(Color.red, body.color);
@@ -40,19 +40,19 @@ public class BossTests
         for (int i = 0; i < 3; i++)
         {
             Assert.Same(demands[i], t.m_TaskedItem);
-            Assert.All(Enumerable.Range(i, 3 - i), m => Assert.True(g.M()[m] < 5));
+            Assert.All(Enumerable.Range(i, 3 - i), m => Assert.True(g.MoodValues()[m] < 5));
             s.Feed(g, demands[i]);
             Host.Run(0.1f);
-            Assert.InRange(g.M()[i], 98, 100.5f);
+            Assert.InRange(g.MoodValues()[i], 98, 100.5f);
             Assert.Equal(1, Scored(10 * (i + 1)));
         }
         Assert.True(Host.RunUntil(() => boss.mood == BossMood.Done, 0.5f));
         Assert.Equal(Color.white, body.color);
         Assert.Equal(Vector3.one * 0.5f, g.transform.localScale);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 2 rules: demand cycle and scoring order ----
+    // ---- the Boss's rules: demand cycle and scoring order ----
     [Fact]
     public void Boss_FailedDemandComesBackAfterTheOthers_PointsGoByCompletionOrder()
     {
@@ -74,10 +74,10 @@ public class BossTests
         s.Feed(g, s.banana);
         Assert.True(Host.RunUntil(() => boss.mood == BossMood.Done, 0.5f));
         Assert.Equal(1, Scored(30));
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7.10: once every demand was met, waiting for the moods indexed the empty demand list.
+    // With every demand met, waiting for the moods reads no demand from the empty list.
     [Fact]
     public void Boss_AllDemandsMetButMoodLow_WaitsWithoutDemandUntilMoodsRecover()
     {
@@ -88,45 +88,45 @@ public class BossTests
         Host.Run(0.1f);
         s.Feed(g, s.ball);
         Host.Run(0.1f);
-        g.M()[0] = 40;
+        g.MoodValues()[0] = 40;
         s.Feed(g, s.coffee);
         Host.Run(1);
         Assert.Equal(BossMood.Active, boss.mood);
         Assert.Null(t.m_TaskedItem);
-        G.NoException();
-        g.M()[0] = 95;
+        TestKit.NoException();
+        g.MoodValues()[0] = 95;
         Assert.True(Host.RunUntil(() => boss.mood == BossMood.Done, 0.1f));
     }
 
-    // issue 16 find 2: reverting with demands left still assigned the next one, which then failed
+    // Reverting with demands left assigns no next demand (which would then fail).
     [Fact]
     public void Boss_MoodsRecoverWithDemandsLeft_RevertsWithoutANewDemand()
     {
         var (s, g, boss) = Active();
         var t = g.GetComponent<CreatureTask>();
         Host.Step();
-        g.M()[1] = g.M()[2] = 95;
+        g.MoodValues()[1] = g.MoodValues()[2] = 95;
         s.Feed(g, s.banana);
         Assert.True(Host.RunUntil(() => boss.mood == BossMood.Done, 0.5f));
         Host.Run(0.5f);
         Assert.Null(t.m_TaskedItem);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7.2 and 7.4: an active Boss with no item in the scene threw on every decision.
+    // An active Boss with no item in the scene goes on deciding without throwing.
     [Fact]
     public void Boss_ActiveWithNoItemInTheScene_KeepsDeciding()
     {
         var (s, g, boss) = Active();
         Host.Run(1);
         Assert.Equal(A.MoveToTarget, g.Act());
-        G.NoException();
+        TestKit.NoException();
     }
 
     /// <summary>The Boss taken in beside Bart: it meets him until it turns Active.</summary>
     static (MainScene, GameObject, Boss) ActiveMeetingBart()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.disableLifedraining.value = true;
         var g = s.New(s.boss, 4, 1);
         s.Put(s.Bart(), 4.9f, 1);
@@ -136,7 +136,7 @@ public class BossTests
         return (s, g, boss);
     }
 
-    // issue 7 (Boss branch): a target kept from before the Boss turned (no Obj) threw; 7.5: so did a held one.
+    // The Boss branch retargets a target kept from before the Boss turned (no Obj) and a held one.
     [Fact]
     public void Boss_TurnsActiveWhileMeetingACreature_ChasesAnItemInstead()
     {
@@ -144,14 +144,14 @@ public class BossTests
         Host.Run(0.5f);
         var banana = s.Buy(s.bananaDispenser);
         Host.Run(0.2f);
-        Assert.Same(banana, G.Priv<GameObject>(g.GetComponent<Behavior>(), "target"));
+        Assert.Same(banana, TestKit.Priv<GameObject>(g.GetComponent<Behavior>(), "target"));
         s.vacuum.target = banana;
         s.vacuum.VacuumUp();
-        Assert.True(G.Finishes(0.5f));
-        G.NoException();
+        Assert.True(TestKit.Finishes(0.5f));
+        TestKit.NoException();
     }
 
-    // issue 7 (Behave_InteractItem): on the tick it switches to eating, the Boss's target is still the creature.
+    // Behave_InteractItem: on the tick it switches to eating, the Boss's target is still the creature.
     [Fact]
     public void Boss_ItemDroppedOnItWhileItMeetsACreature_EatsWithoutThrowing()
     {
@@ -160,7 +160,7 @@ public class BossTests
         s.Feed(g, s.banana);
         Assert.True(Host.RunUntil(() => g.Act() == A.InteractItem, 0.5f));
         Host.Run(0.5f);
-        Assert.True(g.M()[2] > 1);
-        G.NoException();
+        Assert.True(g.MoodValues()[2] > 1);
+        TestKit.NoException();
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using A = Behavior.Action;
 
-static class G
+static class TestKit
 {
     /// <summary>Main scene past the tutorial, parents off; the tutorial's Bart waits at the door.</summary>
     public static MainScene Scene(int seed = 1)
@@ -34,7 +34,7 @@ static class G
         Host.Step();
         return s.Put(c, x, z);
     }
-    public static float[] M(this GameObject c) => c.GetComponent<Moods>().moods;
+    public static float[] MoodValues(this GameObject c) => c.GetComponent<Moods>().moods;
     public static A Act(this GameObject c) => c.GetComponent<Behavior>().CurrentAction();
     public static T Priv<T>(object o, string f) => (T)o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
     public static int Played(this Component c, AudioClip clip) => c.GetComponent<AudioSource>().played.Count(x => x == clip);
@@ -57,21 +57,21 @@ static class G
 
 public class CreatureTests
 {
-    // ---- job 1: Behavior ----
+    // ---- Behavior ----
     [Fact]
     public void Creature_HopsIdle_IsHeld_WalksToFoodAndEatsIt()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         var anim = b.GetComponent<Animator>();
         Host.Run(4);
         Assert.Contains("Jump", anim.stateHistory);
         Assert.Equal(A.Default, b.Act());
-        Assert.Null(G.Priv<GameObject>(b.GetComponent<Behavior>(), "target"));
-        // issue 11 item 2: with no target yet, an item just dropped within 3 units draws it
+        Assert.Null(TestKit.Priv<GameObject>(b.GetComponent<Behavior>(), "target"));
+        // With no target yet, an item just dropped within 3 units draws it.
         var banana = s.Put(s.Buy(s.bananaDispenser), 7, 1);
         Assert.True(Host.RunUntil(() => b.Act() == A.InteractItem, 1));
-        b.M()[0] = 20;
+        b.MoodValues()[0] = 20;
         s.PickUp(b);
         Assert.True(Host.RunUntil(() => b.Act() == A.IsHeld, 0.12f));
         Host.Run(5); // past the cooldown of the actions it left
@@ -81,59 +81,59 @@ public class CreatureTests
         float x = b.transform.position.x;
         Assert.True(Host.RunUntil(() => b.Act() == A.InteractItem, 3));
         Assert.True(b.transform.position.x > x + 1);
-        float hunger = b.M()[0];
+        float hunger = b.MoodValues()[0];
         Host.Run(1);
-        Assert.True(b.M()[0] > hunger + 15, $"{b.M()[0]}");
+        Assert.True(b.MoodValues()[0] > hunger + 15, $"{b.MoodValues()[0]}");
         Assert.True(banana.GetComponent<Obj>().interactTime > 0.9f);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 1 rules: choice of action, cooldown, personality map ----
+    // ---- Behavior's rules: choice of action, cooldown, personality map ----
     [Fact]
     public void Behavior_TiredSleeps_HeldWins_CooldownDelaysGoingBackToSleep()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         Host.Run(1.5f);
-        b.M()[2] = 10;
+        b.MoodValues()[2] = 10;
         Assert.True(Host.RunUntil(() => b.Act() == A.Sleep, 0.12f));
         Host.Run(1);
-        Assert.True(b.M()[2] > 11, $"{b.M()[2]}");
+        Assert.True(b.MoodValues()[2] > 11, $"{b.MoodValues()[2]}");
         s.Put(b, 4, 1);
         Host.Run(3);
         Assert.Equal(A.Default, b.Act());
         Assert.True(Host.RunUntil(() => b.Act() == A.Sleep, 2));
-        // issue 15 find 14: in the cooldown's last second a weak sleep (15 < Default's 30) was multiplied
+        // In the cooldown's last second a weak sleep (15 < Default's 30) is not multiplied.
         s.PickUp(b);
-        b.M()[2] = 35;
+        b.MoodValues()[2] = 35;
         s.Put(b, 4, 1);
         Assert.False(Host.RunUntil(() => b.Act() == A.Sleep, 6));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
     public void Behavior_MeetingCreaturesReactByPersonalityMap()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b1 = s.Put(s.Bart(), 3, -0.5f);
         var b2 = s.New(s.bart, 3.9f, -0.5f);
         var g1 = s.New(s.grumpo, 3, 2.5f);
         var g2 = s.New(s.grumpo, 3.9f, 2.5f);
         Host.Run(0.5f);
-        foreach (var c in new[] { b1, b2, g1, g2 }) c.M()[1] = 50;
+        foreach (var c in new[] { b1, b2, g1, g2 }) c.MoodValues()[1] = 50;
         Host.Run(1);
         Assert.All(new[] { b1, b2, g1, g2 }, c => Assert.Equal(A.InteractCreature, c.Act()));
         Assert.Equal("Positive", b1.GetComponent<Animator>().currentState);
         Assert.Equal("Negative", g1.GetComponent<Animator>().currentState);
-        Assert.True(b1.M()[1] > 53 && b2.M()[1] > 53, $"{b1.M()[1]}");
-        Assert.True(g1.M()[1] < 46 && g2.M()[1] < 46, $"{g1.M()[1]}");
-        G.NoException();
+        Assert.True(b1.MoodValues()[1] > 53 && b2.MoodValues()[1] > 53, $"{b1.MoodValues()[1]}");
+        Assert.True(g1.MoodValues()[1] < 46 && g2.MoodValues()[1] < 46, $"{g1.MoodValues()[1]}");
+        TestKit.NoException();
     }
 
     [Fact]
     public void PersonalityMap_TableForEveryOrderedPair()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var P = PersonalityMap.Interaction.Positive; var N = PersonalityMap.Interaction.Negative; var O = PersonalityMap.Interaction.Neutral;
         var expected = new[,] { { P, O, N }, { O, N, P }, { N, P, O } };
         for (int a = 0; a < 3; a++)
@@ -143,35 +143,35 @@ public class CreatureTests
         Assert.Equal(PersonalityMap.Interaction.Error, s.personalityMap.GetBehavior(Personality.Happy, (Personality)3));
     }
 
-    // issue 7.3: a lone creature's target was wiped by the creature search; installment bias.
+    // A lone creature's target survives the creature search; installment bias.
     [Fact]
     public void Behavior_LoneCreatureSitsAtInstallment_BiasMultipliesGain()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         Host.Run(0.5f);
-        b.M()[2] = 60;
+        b.MoodValues()[2] = 60;
         var spot = s.installment.getPositionAtIndex(0);
         s.Put(b, spot.x, spot.z);
         Assert.True(Host.RunUntil(() => b.Act() == A.InteractPermanentInstallment, 1.5f));
         Assert.False(s.installment.hasOpenSpot() && s.installment.nextPositionIndex() == 0);
-        float e = b.M()[2];
+        float e = b.MoodValues()[2];
         Host.Run(1);
-        float plain = b.M()[2] - e;
+        float plain = b.MoodValues()[2] - e;
         s.installment.personalityBias = Personality.Happy;
-        e = b.M()[2];
+        e = b.MoodValues()[2];
         Host.Run(1);
-        float biased = b.M()[2] - e;
+        float biased = b.MoodValues()[2] - e;
         Assert.InRange(plain, 2.3f, 2.7f);
         Assert.InRange(biased, 5.3f, 5.7f);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7.1: the game-paused event was never bound.
+    // The game-paused event is bound.
     [Fact]
     public void Behavior_GamePausedEventFreezesAndResumes()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         Host.Run(1);
         s.PickUp(b);
@@ -182,14 +182,14 @@ public class CreatureTests
         Host.Step();
         var p = b.transform.position;
         Host.Run(2);
-        G.Near(p, b.transform.position);
+        TestKit.Near(p, b.transform.position);
         Assert.Equal(Vector3.zero, body.velocity);
         s.gamePaused.Dispatch();
         Host.Step();
         Assert.True(body.velocity.magnitude > 1 && body.useGravity);
         Host.Run(0.5f);
         Assert.True((b.transform.position - p).magnitude > 1);
-        // issue 15 find 13: paused at rest, gravity was never given back
+        // Paused at rest, gravity is given back on resume.
         Host.Run(3);
         body.velocity = Vector3.zero;
         s.gamePaused.Dispatch();
@@ -197,33 +197,33 @@ public class CreatureTests
         s.gamePaused.Dispatch();
         Host.Step();
         Assert.True(body.useGravity);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7.2: with no item in the scene every evaluation threw.
+    // With no item in the scene every evaluation goes through.
     [Fact]
     public void Behavior_NoItemInScene_StillDecidesAndHops()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         Host.Run(4);
         Assert.Contains("Jump", b.GetComponent<Animator>().stateHistory.Skip(1));
-        G.NoException();
+        TestKit.NoException();
     }
 
     static System.Collections.Generic.HashSet<GameObject> NextTargets(GameObject c, float seconds)
     {
         var seen = new System.Collections.Generic.HashSet<GameObject>();
         var be = c.GetComponent<Behavior>();
-        for (int i = 0; i < seconds / 0.02f; i++) { Host.Step(); seen.Add(G.Priv<GameObject>(be, "nextTarget")); }
+        for (int i = 0; i < seconds / 0.02f; i++) { Host.Step(); seen.Add(TestKit.Priv<GameObject>(be, "nextTarget")); }
         return seen;
     }
 
-    // issue 7.5: the random searches looped forever when no seat was free or every item was held.
+    // The random searches end when no seat is free or every item is held.
     [Fact]
     public void Behavior_NoFreeSeatOrUnheldItem_DoesNotHang()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.disableLifedraining.value = true;
         var b = s.Put(s.Bart(), 4, 2);
         Host.Run(2);
@@ -234,36 +234,36 @@ public class CreatureTests
             s.Put(sit[i], p.x, p.z);
             Assert.True(Host.RunUntil(() => sit[i].Act() == A.InteractPermanentInstallment, 1.5f));
         }
-        Host.RunUntil(() => G.Priv<float>(b.GetComponent<Behavior>(), "timeOnCurr") > 9.8f, 11);
+        Host.RunUntil(() => TestKit.Priv<float>(b.GetComponent<Behavior>(), "timeOnCurr") > 9.8f, 11);
         Assert.False(s.installment.hasOpenSpot());
-        Assert.True(G.Finishes(1));
+        Assert.True(TestKit.Finishes(1));
         Assert.False(s.installment.hasOpenSpot());
         s.vacuum.target = s.Buy(s.bananaDispenser);
         s.vacuum.VacuumUp();
-        Assert.True(G.Finishes(1));
+        Assert.True(TestKit.Finishes(1));
         Assert.Equal(A.Default, b.Act());
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7.6: the creature listed first never picked the second.
+    // The creature listed first can pick the second.
     [Fact]
     public void Behavior_RandomCreatureTarget_FirstCanPickSecond()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.disableLifedraining.value = true;
         var first = s.Put(s.Bart(), 4, 2);
         var second = s.New(s.bart, -4, 2);
         Assert.Same(first, GameObject.FindGameObjectsWithTag("Monster")[0]);
         Host.Run(10);
         Assert.Contains(second, NextTargets(first, 1));
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7.7: a random target was never an installment while items existed.
+    // A random target can be an installment while items exist.
     [Fact]
     public void Behavior_RandomAnyTarget_CanBeInstallmentWhileItemsExist()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.disableLifedraining.value = true;
         var b = s.Put(s.Bart(), 4, 2);
         s.Put(s.Buy(s.bananaDispenser), -4, 2);
@@ -271,14 +271,14 @@ public class CreatureTests
         var seen = NextTargets(b, 1);
         Assert.Contains(s.installment.gameObject, seen);
         Assert.Contains(seen, t => t != null && t.CompareTag("Object"));
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 3: a creature's stay (the one it meets sees it go) ----
+    // ---- a creature's stay (the one it meets sees it go) ----
     [Fact]
     public void Creature_ArrivesPickedUpStaysLeavesAndExitsThroughTheDoor()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Bart();
         var c = b.GetComponent<Creature>();
         var ui = s.currentCreaturesUI.transform;
@@ -316,33 +316,33 @@ public class CreatureTests
         Assert.Equal(CreatureTask.CreatureTaskState.Paused, b.GetComponent<CreatureTask>().NextState);
         var g = s.New(s.grumpo, b.transform.position.x + 0.9f, b.transform.position.z);
         Assert.True(Host.RunUntil(() => g.Act() == A.InteractCreature, 1));
-        Assert.Equal((int)(g.M()[1] * 1.5f), g.GetComponent<Creature>().GetScore());
+        Assert.Equal((int)(g.MoodValues()[1] * 1.5f), g.GetComponent<Creature>().GetScore());
         s.CarryToDoor(b);
         Assert.Same(b, s.leavingCreature.value);
         Assert.True(b == null && icon == null);
         Host.Run(0.2f);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 6: moods ----
+    // ---- moods ----
     [Fact]
     public void Moods_StartFull_DrainByDecrementPerSecond()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var g = s.parentManager.Spawn(s.grumpo);
         Host.Step();
-        Assert.All(g.M(), m => Assert.Equal(100, m, 1));
+        Assert.All(g.MoodValues(), m => Assert.Equal(100, m, 1));
         Host.Run(2);
-        Assert.All(g.M(), m => Assert.Equal(99, m, 1));
-        G.NoException();
+        Assert.All(g.MoodValues(), m => Assert.Equal(99, m, 1));
+        TestKit.NoException();
     }
 
     [Fact]
     public void Moods_ClampedAlways_NoDrainWhileDisabledOrPaused()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
-        var m = b.M();
+        var m = b.MoodValues();
         s.disableMoods.value = true;
         m[0] = -20; m[1] = 130; m[2] = 50;
         Host.Run(1);
@@ -357,52 +357,52 @@ public class CreatureTests
         Assert.Equal(49.5f, m[2], 1);
     }
 
-    // ---- job 7: mood face ----
+    // ---- mood face ----
     [Fact]
     public void MoodFace_FollowsCreature_SpriteAndTintByAverage_OffsetsForHeldTaskBars()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         var ms = b.GetComponent<MoodSummary>();
-        var face = G.Priv<GameObject>(ms, "ui");
+        var face = TestKit.Priv<GameObject>(ms, "ui");
         var img = face.GetComponent<UnityEngine.UI.Image>();
         Host.Run(1);
-        G.Near(G.Screen(b, 50), face.transform.position);
+        TestKit.Near(TestKit.Screen(b, 50), face.transform.position);
         Assert.Same(ms.happy, img.sprite);
         s.Hover(b);
         Host.Step();
-        G.Near(G.Screen(b, 125, -25), face.transform.position);
+        TestKit.Near(TestKit.Screen(b, 125, -25), face.transform.position);
         Assert.True(Host.RunUntil(b.GetComponent<CreatureTask>().HasActiveTask, 3));
         Host.Step();
-        G.Near(G.Screen(b, 130, -30), face.transform.position);
+        TestKit.Near(TestKit.Screen(b, 130, -30), face.transform.position);
         s.Hover(s.ground);
         Host.Step();
-        G.Near(G.Screen(b, 130), face.transform.position);
+        TestKit.Near(TestKit.Screen(b, 130), face.transform.position);
         s.PickUp(b);
-        G.Near(G.Screen(s.player, 190), face.transform.position);
+        TestKit.Near(TestKit.Screen(s.player, 190), face.transform.position);
         foreach (var (v, sprite) in new[] { (50f, ms.neutral), (10f, ms.sad), (80f, ms.happy) })
         {
-            for (int i = 0; i < 3; i++) b.M()[i] = v;
+            for (int i = 0; i < 3; i++) b.MoodValues()[i] = v;
             Host.Step();
             Assert.Same(sprite, img.sprite);
             var e = (1 - v / 100) * ms.sadColor + v / 100 * ms.happyColor;
             Assert.True(Mathf.Abs(e.r - img.color.r) + Mathf.Abs(e.g - img.color.g) + Mathf.Abs(e.b - img.color.b) < 0.01f);
         }
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 8: mood change marker ----
+    // ---- mood change marker ----
     [Fact]
     public void MoodChangeMarker_SadOnDrop_HappyOnRise_FloatsUpFadesAndHides()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         var mc = b.GetComponent<MoodChangeUI>();
-        var ui = G.Priv<GameObject>(mc, "ui");
+        var ui = TestKit.Priv<GameObject>(mc, "ui");
         var img = ui.GetComponent<UnityEngine.UI.Image>();
         Host.Run(2.5f);
         Assert.False(ui.activeSelf);
-        b.M()[0] = 20;
+        b.MoodValues()[0] = 20;
         Assert.True(Host.RunUntil(() => ui.activeSelf, 1.1f));
         Assert.Same(mc.decreaseSprite, img.sprite);
         Host.Step();
@@ -410,31 +410,31 @@ public class CreatureTests
         Host.Run(0.5f);
         Assert.True(ui.transform.position.y > y && img.color.a < 0.6f);
         Assert.True(Host.RunUntil(() => !ui.activeSelf, 0.6f));
-        b.M()[0] = 80;
+        b.MoodValues()[0] = 80;
         Assert.True(Host.RunUntil(() => ui.activeSelf, 2.1f));
         Assert.Same(mc.increaseSprite, img.sprite);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 10: mood bars ----
+    // ---- mood bars ----
     [Fact]
     public void MoodBars_ShowBesideHoveredCreature_FilledByMoods()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         var mu = b.GetComponent<MoodUI>();
-        var bars = G.Priv<GameObject>(mu, "m_Bars");
+        var bars = TestKit.Priv<GameObject>(mu, "m_Bars");
         Host.Run(1);
         Assert.False(mu.IsActive() || bars.activeSelf);
-        b.M()[0] = 40;
+        b.MoodValues()[0] = 40;
         s.Hover(b);
         Host.Step();
         Assert.True(mu.IsActive() && bars.activeSelf);
-        G.Near(G.Screen(b, 60, 40), bars.transform.position);
+        TestKit.Near(TestKit.Screen(b, 60, 40), bars.transform.position);
         for (int i = 0; i < 3; i++)
-            Assert.Equal(b.M()[i] / 100, bars.transform.GetChild(i).GetComponent<UnityEngine.UI.Image>().fillAmount, 2);
+            Assert.Equal(b.MoodValues()[i] / 100, bars.transform.GetChild(i).GetComponent<UnityEngine.UI.Image>().fillAmount, 2);
         s.Hover(s.ground);
         Assert.False(mu.IsActive() || bars.activeSelf);
-        G.NoException();
+        TestKit.NoException();
     }
 }

@@ -1,4 +1,4 @@
-// Jobs 16, 24, 30-35: the demo scene's components, the Console Pro shims and the game's SmartData types.
+// The demo scene's components, the Console Pro shims and the game's SmartData types.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +17,7 @@ public class DemoTests
 {
     static float Fade(DemoScene s) => s.FocusMaterial.GetFloat("_Fade");
 
-    [Fact] // job 16
+    [Fact]
     public void Click_routes_left_to_focus_right_to_pause_middle_to_print()
     {
         var s = DemoScene.Build();
@@ -37,10 +37,10 @@ public class DemoTests
         Host.Run(1.1f);
         Assert.Equal(.95f, Fade(s), 3);
         Assert.Single(Host.Log, l => l == "Log: Paused!");
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 24
+    [Fact]
     public void Focus_effect_blits_its_material_and_DemoFocus_fades_up_holds_and_back()
     {
         var s = DemoScene.Build();
@@ -55,10 +55,10 @@ public class DemoTests
         Assert.Equal(.95f, Fade(s), 3);
         Host.Run(1.2f);
         Assert.Equal(0f, Fade(s), 3);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 24: a second DemoFocus kills the running sequence (else its fade-down fights the new one)
+    [Fact] // a second DemoFocus kills the running sequence (else its fade-down fights the new one)
     public void Focus_restart_kills_the_running_sequence_and_without_material_the_effect_turns_off()
     {
         var s = DemoScene.Build();
@@ -77,10 +77,10 @@ public class DemoTests
         Host.Step();
         Assert.False(fx.enabled);
         Assert.Equal(blits, Graphics.BlitCount);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 30
+    [Fact]
     public void LifeTime_asset_logs_awake_enable_disable_destroy_unless_silenced()
     {
         var s = DemoScene.Build();
@@ -94,10 +94,10 @@ public class DemoTests
         UnityEngine.Object.Destroy(copy);
         Host.Step();
         Assert.Equal(4, Host.Log.Count(l => l.Contains("for Demo Lifetime")));
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 31
+    [Fact]
     public void Pause_event_stops_the_demo_character()
     {
         var s = DemoScene.Build();
@@ -109,10 +109,10 @@ public class DemoTests
         Assert.Equal(x, s.Character.transform.position.x);
         Assert.Contains("Log: Game Paused!", Host.Log);
         Assert.Contains("Log: Paused!", Host.Log);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 31: OnDisable drops the binding, OnEnable binds again
+    [Fact] // OnDisable drops the binding, OnEnable binds again
     public void Disabled_character_ignores_the_pause_and_hears_it_once_enabled_again()
     {
         var s = DemoScene.Build();
@@ -124,10 +124,10 @@ public class DemoTests
         s.Events.PauseGame();
         Assert.True(s.Character.Paused);
         Assert.Single(Host.Log, l => l == "Log: Paused!");
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 32
+    [Fact]
     public void Volume_follows_the_sine_of_time_and_is_shown()
     {
         var s = DemoScene.Build();
@@ -135,10 +135,10 @@ public class DemoTests
         int v = (int)((Mathf.Sin(1.48f) + 1) / 2 * 100);
         Assert.Equal(v, s.Volume.value);
         Assert.Contains("VolumeDisplay \"Volume: " + v + "\"", Host.Screen());
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 33
+    [Fact]
     public void Creature_list_shows_the_set_and_DeleteAll_empties_it()
     {
         var s = DemoScene.Build();
@@ -151,10 +151,10 @@ public class DemoTests
         Assert.Contains("CreatureList \"Active Creatures\n---------------\n\"", Host.Screen());
         s.CreatureList.PrintActiveCreatures();
         Assert.Equal("Log: Active Creatures\n---------------\n", Host.Log.Last());
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // job 35
+    [Fact]
     public void ConsolePro_shims_log_in_their_format()
     {
         DemoScene.Build();
@@ -165,8 +165,8 @@ public class DemoTests
             Host.Log.Skip(Host.Log.Count - 2));
     }
 
-    // ---- job 34: the game's generated SmartData types, wired as the inspector would (private UnityEvents) ----
-    static List<T> Heard<T>(object r, string f) { var l = new List<T>(); G.Priv<UnityEvent<T>>(r, f).AddListener(l.Add); return l; }
+    // ---- the game's generated SmartData types, wired as the inspector would (private UnityEvents) ----
+    static List<T> Heard<T>(object r, string f) { var l = new List<T>(); TestKit.Priv<UnityEvent<T>>(r, f).AddListener(l.Add); return l; }
     static GameObject Go() => new GameObject("smart");
 
     /// <summary>Var through the write and read components, const through a reader, multi element through a writer.</summary>
@@ -250,7 +250,7 @@ public class DemoTests
         Reads<PersonalityMap, BehaviorMapVar, BehaviorMapReader, ReadSmartBehaviorMap>(ScriptableObject.CreateInstance<BehaviorMapVar>(), a);
         MultiRefs<PersonalityMap, BehaviorMapVar, BehaviorMapMulti, BehaviorMapMultiReader, BehaviorMapMultiWriter>(a, r => r);
         Sets<PersonalityMap, BehaviorMapSet, BehaviorMapSetWriter, WriteSmartBehaviorMapSet>(a, typeof(ReadSmartBehaviorMapSet));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -262,7 +262,7 @@ public class DemoTests
         Reads<Canvas, CanvasVar, CanvasReader, ReadSmartCanvas>(ScriptableObject.CreateInstance<CanvasVar>(), a);
         MultiRefs<Canvas, CanvasVar, CanvasMulti, CanvasMultiReader, CanvasMultiWriter>(a, r => r);
         Sets<Canvas, CanvasSet, CanvasSetWriter, WriteSmartCanvasSet>(a, typeof(ReadSmartCanvasSet));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -276,7 +276,7 @@ public class DemoTests
         Reads<Creature, CreatureVar, CreatureReader, ReadSmartCreature>(ScriptableObject.CreateInstance<CreatureVar>(), a);
         MultiRefs<Creature, CreatureVar, CreatureMulti, CreatureMultiReader, CreatureMultiWriter>(a, r => r);
         Sets<Creature, CreatureSet, CreatureSetWriter, WriteSmartCreatureSet>(a, typeof(ReadSmartCreatureSet));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -288,7 +288,7 @@ public class DemoTests
         Reads<GameObject, GameObjectVar, GameObjectReader, ReadSmartGameObject>(ScriptableObject.CreateInstance<GameObjectVar>(), a);
         MultiRefs<GameObject, GameObjectVar, GameObjectMulti, GameObjectMultiReader, GameObjectMultiWriter>(a, r => r);
         Sets<GameObject, GameObjectSet, GameObjectSetWriter, WriteSmartGameObjectSet>(a, typeof(ReadSmartGameObjectSet));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -298,6 +298,6 @@ public class DemoTests
         ShopItem a = ScriptableObject.CreateInstance<ShopItem>(), b = ScriptableObject.CreateInstance<ShopItem>();
         Values<ShopItem, ShopItemVar, ShopItemConst, ShopItemMulti, ShopItemReader, ShopItemWriter, WriteSmartShopItem>(a, b);
         Sets<ShopItem, ShopItemSet, ShopItemSetWriter, WriteSmartShopItemSet>(a);
-        G.NoException();
+        TestKit.NoException();
     }
 }

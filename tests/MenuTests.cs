@@ -1,4 +1,4 @@
-// Job 26 (menu creatures hop and wander) and issue 7 items 8 and 9 (MenuBehavior's target choice).
+// Menu creatures hop and wander; MenuBehavior's target choice.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using A = MenuBehavior.Action;
 
 public class MenuTests
 {
-    [Fact] // job 26
+    [Fact]
     public void Menu_creatures_hop_and_wander_to_items()
     {
         var s = MenuScene.Build();
@@ -28,12 +28,12 @@ public class MenuTests
             Assert.True(new Vector2(d.x, d.z).magnitude > 0.5f, s.Creatures[i].name + " wandered");
         }
         Assert.True(moved && atItem);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    static GameObject Target(MenuBehavior c) => G.Priv<GameObject>(c, "target");
+    static GameObject Target(MenuBehavior c) => TestKit.Priv<GameObject>(c, "target");
 
-    [Fact] // issue 7 item 8, issue 11 item 3: after 10 s of Default the random target may be another creature, never itself
+    [Fact] // after 10 s of Default the random target may be another creature, never itself
     public void Menu_creature_can_take_another_creature_as_its_target()
     {
         var s = MenuScene.Build();
@@ -45,19 +45,19 @@ public class MenuTests
             self |= s.Creatures.Any(c => Target(c) == c.gameObject);
         }
         Assert.True(other && !self);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    [Fact] // issue 7 item 9: no "Object"-tagged item in the scene; issue 11 item 3: a lone creature takes no target
+    [Fact] // no "Object"-tagged item in the scene; a lone creature takes no target
     public void Menu_without_items_creatures_still_take_targets_without_exceptions()
     {
         var s = MenuScene.Build();
         foreach (var it in s.Items) Object.Destroy(it);
         Host.Run(12f);
-        G.NoException();
+        TestKit.NoException();
         Assert.Contains(s.Creatures, c => Target(c) != null);
         foreach (var c in s.Creatures.Skip(1)) Object.Destroy(c.gameObject);
         Assert.False(Host.RunUntil(() => Target(s.Creatures[0]) == s.Creatures[0].gameObject, 12f));
-        G.NoException();
+        TestKit.NoException();
     }
 }

@@ -68,7 +68,7 @@ public class PlayerTests
         s.interaction.InteractMouseHold(false); Host.Step();
         Assert.Equal(n + 2, PlayKit.Items());
         Assert.NotNull(s.Buy(s.coffeeDispenser));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -97,7 +97,7 @@ public class PlayerTests
         Assert.Equal(new[] { "B:HoldStart", "B:HoldEnd" }, Do(() => { i.InteractMouseHold(true); i.InteractMouseHold(false); }));
         Assert.Empty(Do(() => { At(null); i.InteractMouseClick(); }));
         Assert.Equal(new[] { "A:Interact" }, Do(() => { At(A); i.InteractMouseClick(); }));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -114,7 +114,7 @@ public class PlayerTests
         s.WalkTo(Vector3.zero); Host.Run(0.1f);
         Assert.False(s.storageUI.activeSelf);
         Assert.True(PlayKit.Logged("Log: Exit", from));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -145,7 +145,7 @@ public class PlayerTests
         Assert.False(bart.GetComponent<Creature>().isHeld || bart.GetComponent<Creature>().isGrounded);
         Host.Run(0.3f);
         Assert.True(bart.transform.position.z > 0);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -164,7 +164,7 @@ public class PlayerTests
         Assert.True(Vector3.Distance(d.m_Outlet.position, ball.transform.position) < 0.5f);
         Assert.Same(s.ball, raised);
         Assert.Same(s.ball, s.purchased.value);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -180,7 +180,7 @@ public class PlayerTests
         s.coffeeDispenser.m_DisablePurchase = true;
         Assert.Null(s.Buy(s.coffeeDispenser));
         Assert.Null(s.purchased.value);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -195,7 +195,7 @@ public class PlayerTests
         s.buildModeHammer.enabled = false;
         s.PickUp(s.hammer);
         Assert.False(s.buildMode.value);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -212,7 +212,7 @@ public class PlayerTests
         Assert.True(dispLabel.activeSelf);
         Input.mousePosition = PlayKit.Sky; Host.Step();
         Assert.False(dispLabel.activeSelf);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -222,7 +222,7 @@ public class PlayerTests
         s.ClickEntry(s.grumpo);
         Assert.Equal("Grumpo", s.attendance.m_DetailText.text);
         Assert.Same(s.grumpo.KnownSprite, s.attendance.m_DetailImage.sprite);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -241,7 +241,7 @@ public class PlayerTests
         Host.Run(4);
         Assert.InRange(amb.Count - before, 2, 4);
         Assert.All(amb, c => Assert.Equal("Birds", c.name));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -256,6 +256,6 @@ public class PlayerTests
         Host.Step();
         Assert.Equal(1f, Offset("Mouth").x, 3);
         Assert.Equal(0.5f, Offset("Mouth").y, 3);
-        G.NoException();
+        TestKit.NoException();
     }
 }

@@ -7,11 +7,11 @@ public class StorageTests
 {
     static float LidDegrees(MainScene s) => 2 * (float)Math.Acos(Math.Min(1, Math.Abs(s.chest.m_LidTransform.localRotation.w))) * Mathf.Rad2Deg;
 
-    // ---- job 11: storage chest ----
+    // ---- storage chest ----
     [Fact]
     public void Chest_StoresThrownItems_ButtonTakesOneOutIntoVacuum_LidAndUiWhileNear()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var chest = s.chest;
         var buttons = s.storageDisplayParent.transform;
         int stored = 0, taken = 0, global = 0;
@@ -45,14 +45,14 @@ public class StorageTests
         Host.Run(1);
         Assert.False(s.storageUI.activeSelf);
         Assert.InRange(LidDegrees(s), 0, 10);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 11 rules ----
+    // ---- storage chest rules ----
     [Fact]
     public void Chest_LandedOrItemlessObjectsAreNotStored_TakingOutWhatIsNotStoredThrows()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var chest = s.chest;
         chest.m_Debug = true;
         var banana = s.Buy(s.bananaDispenser);
@@ -70,6 +70,6 @@ public class StorageTests
         s.ThrowIntoChest(banana);
         s.TakeOutOfChest();
         Assert.Throws<Exception>(() => chest.TakeOut(s.banana));
-        G.NoException();
+        TestKit.NoException();
     }
 }

@@ -8,13 +8,13 @@ public class TaskTests
 {
     static (MainScene, GameObject, CreatureTask) Bart()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Put(s.Bart(), 4, 1);
         s.BuildDispenser(s.ballDispenser);
         return (s, b, b.GetComponent<CreatureTask>());
     }
 
-    // ---- job 4: tasks ----
+    // ---- tasks ----
     [Fact]
     public void Task_AfterCooldownAsksForAnItem_ExactItemCompletesIt()
     {
@@ -35,10 +35,10 @@ public class TaskTests
         Assert.Equal(St.Cooldown, t.CurrentState);
         Assert.Null(t.m_TaskedItem);
         Assert.Equal(1, s.soundManager.Played(s.successClip));
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 4 rules: CreatureTask's states ----
+    // ---- CreatureTask's states ----
     [Fact]
     public void Task_TimeoutFailsWithPenaltyAndSound_RepeatTaskComesBack_UntimedNeverFails()
     {
@@ -48,13 +48,13 @@ public class TaskTests
         t.AssignTask(s.ball, 1);
         t.m_RepeatTask = s.ball;
         t.m_RepeatTaskTimer = 5;
-        float boredom = b.M()[1];
+        float boredom = b.MoodValues()[1];
         Host.Run(0.9f);
         Assert.Equal(0, failed);
         Host.Run(0.2f);
         Assert.Equal(1, failed);
         Assert.Equal(1, s.soundManager.Played(s.failClip));
-        Assert.Equal(boredom - 25.55f, b.M()[1], 0);
+        Assert.Equal(boredom - 25.55f, b.MoodValues()[1], 0);
         Assert.Equal(St.Cooldown, t.CurrentState);
         Assert.True(Host.RunUntil(() => t.CurrentState == St.ProcessingTask, 3.1f));
         Assert.Same(s.ball, t.m_TaskedItem);
@@ -63,7 +63,7 @@ public class TaskTests
         Host.Run(6);
         Assert.Equal(1, failed);
         Assert.Same(s.coffee, t.m_TaskedItem);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -74,11 +74,11 @@ public class TaskTests
         t.CategoryCompletedEvent.AddListener(() => cat++);
         t.FullyCompletedEvent.AddListener(i => full++);
         t.AssignTask(s.cake, 10);
-        b.M()[0] = 60;
+        b.MoodValues()[0] = 60;
         s.Feed(b, s.cake);
         Host.Step();
         Assert.Equal((1, 0), (cat, full));
-        Assert.Equal(48, b.M()[0], 0);
+        Assert.Equal(48, b.MoodValues()[0], 0);
         Assert.Equal(St.Cooldown, t.CurrentState);
         Assert.Equal(1, s.soundManager.Played(s.successClip));
         t.m_DisallowCategoryComplete = true;
@@ -87,7 +87,7 @@ public class TaskTests
         Host.Run(0.5f);
         Assert.Equal((1, 0), (cat, full));
         Assert.Equal(St.ProcessingTask, t.CurrentState);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -101,21 +101,21 @@ public class TaskTests
         t.m_ManualMode = false;
         Assert.True(Host.RunUntil(() => t.CurrentState == St.ProcessingTask, 3.1f));
         var item = t.m_TaskedItem;
-        float mood = b.M()[(int)item.itemCategory];
+        float mood = b.MoodValues()[(int)item.itemCategory];
         b.GetComponent<Creature>().SetLeaving(true);
         Host.Step();
         Assert.Null(t.m_TaskedItem);
-        Assert.Equal(mood - 25, b.M()[(int)item.itemCategory], 0);
+        Assert.Equal(mood - 25, b.MoodValues()[(int)item.itemCategory], 0);
         Assert.Equal(1, s.soundManager.Played(s.failClip));
         Host.Run(4);
         Assert.Equal(St.Paused, t.CurrentState);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
     public void Task_CategoryByWeight_AllWeightsZeroPicksAnyCategory()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         s.BuildDispenser(s.ballDispenser);
         var w = s.bart.Prefab.GetComponent<CreatureTask>();
         GameObject[] Spawn(int n) => Enumerable.Range(0, n).Select(i => s.New(s.bart, -3 + i, 2)).ToArray();
@@ -128,10 +128,10 @@ public class TaskTests
         var picked = any.Select(c => c.GetComponent<CreatureTask>().m_TaskedItem).ToList();
         Assert.DoesNotContain(null, picked);
         Assert.True(picked.Distinct().Count() > 1);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7: a second matching item in the same physics step met the task twice.
+    // A second matching item in the same physics step meets the task only once.
     [Fact]
     public void Task_TwoMatchingItemsInTheTrigger_CompleteItOnce()
     {
@@ -147,14 +147,14 @@ public class TaskTests
         Host.Step();
         Assert.Equal(1, done);
         Assert.Equal(1, s.soundManager.Played(s.successClip));
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 5: score ----
+    // ---- score ----
     [Fact]
     public void Score_DrainsWhileArrivingOrLeaving_TaskResultsAddAndSubtract_Clamped()
     {
-        var s = G.Scene();
+        var s = TestKit.Scene();
         var b = s.Bart();
         var sc = b.GetComponent<CreatureScore>();
         var t = b.GetComponent<CreatureTask>();
@@ -178,15 +178,15 @@ public class TaskTests
         sc.m_Score = 1;
         Host.Run(1);
         Assert.Equal(0, sc.m_Score);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // ---- job 9: task icon ----
+    // ---- task icon ----
     [Fact]
     public void TaskIcon_ItemSecondsLeftAndDimFill_ResultSpriteThenHides_FollowsCreature()
     {
         var (s, b, t) = Bart();
-        var ui = G.Priv<GameObject>(t, "_taskUI");
+        var ui = TestKit.Priv<GameObject>(t, "_taskUI");
         var tu = ui.GetComponent<TaskUI>();
         var img = ui.GetComponent<Image>();
         var dim = ui.transform.GetChild(0).GetComponent<Image>();
@@ -198,12 +198,12 @@ public class TaskTests
         Assert.Same(s.coffee.UISprite, img.sprite);
         Assert.Equal("10", text.text);
         Assert.Equal(1 - t.m_Timer / 15, dim.fillAmount, 3);
-        G.Near(G.Screen(b, 50), ui.transform.position);
+        TestKit.Near(TestKit.Screen(b, 50), ui.transform.position);
         s.Hover(b);
         Host.Step();
-        G.Near(G.Screen(b, 50, -30), ui.transform.position);
+        TestKit.Near(TestKit.Screen(b, 50, -30), ui.transform.position);
         s.PickUp(b);
-        G.Near(G.Screen(s.player, 110, -30), ui.transform.position);
+        TestKit.Near(TestKit.Screen(s.player, 110, -30), ui.transform.position);
         s.Feed(b, s.coffee);
         Host.Step();
         Assert.Same(tu.m_SuccessSprite, img.sprite);
@@ -217,16 +217,16 @@ public class TaskTests
         Assert.Same(tu.m_FailedSprite, img.sprite);
         Host.Run(1);
         Assert.False(ui.activeSelf);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 7: the icon's hide after a result also hid a task shown within that second.
+    // The icon's hide after a result leaves a task shown within that second.
     [Fact]
     public void TaskIcon_NextBossDemandShownWithinTheSecond_StaysUp()
     {
         var (s, g, boss) = BossTests.Active();
         var t = g.GetComponent<CreatureTask>();
-        var img = G.Priv<GameObject>(t, "_taskUI").GetComponent<Image>();
+        var img = TestKit.Priv<GameObject>(t, "_taskUI").GetComponent<Image>();
         Host.Step();
         s.Feed(g, s.banana);
         Host.Run(0.1f);
@@ -235,6 +235,6 @@ public class TaskTests
         Host.Run(1.5f);
         Assert.True(t.HasActiveTask());
         Assert.Same(s.ball.UISprite, img.sprite);
-        G.NoException();
+        TestKit.NoException();
     }
 }

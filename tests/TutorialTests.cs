@@ -67,10 +67,10 @@ public class TutorialTests
         Assert.True(s.coffeeDispenser.gameObject.activeSelf && !s.coffeeDispenser.m_DisableBuild && !s.ballDispenser.m_DisablePurchase);
         Assert.Null(s.hintTarget.value);
         Assert.Equal(0, s.popupCenter.transform.childCount);
-        G.NoException();
+        TestKit.NoException();
     }
 
-    // issue 16 find 8: stopped between the first and the third task, the first dispenser stayed locked
+    // Stopped between the first and the third task, the first dispenser sells again.
     [Fact]
     public void Tutorial_StoppedAfterFirstTask_FirstDispenserSellsAgain()
     {
@@ -84,7 +84,7 @@ public class TutorialTests
         Assert.True(Host.RunUntil(() => PlayKit.Logged("Log: First task finished"), 2));
         s.tutorial.StopTutorial();
         Assert.NotNull(s.Buy(s.bananaDispenser));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -114,7 +114,7 @@ public class TutorialTests
         s.tutorial.StopTutorial(); Host.Step();
         Assert.True(popup == null);
         Assert.True(done);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -126,7 +126,7 @@ public class TutorialTests
         Assert.True(popup != null);
         s.Buy(s.bananaDispenser); Host.Step();
         Assert.True(popup == null);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -143,7 +143,7 @@ public class TutorialTests
         Assert.Equal(1, PlayKit.Count("SecondDayReadyPopup"));
         Assert.Equal(0, PlayKit.Count("DayEndPopup"));
         Assert.True(s.disableParents.value);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -165,7 +165,7 @@ public class TutorialTests
         s.hints.enabled = false; s.hints.enabled = true;
         s.gameManager.StartDay();
         Assert.Equal(2, PlayKit.Count("StorageHintPopup"));
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -191,7 +191,7 @@ public class TutorialTests
         SendHome(s, bart);
         Assert.True(bart == null);
         Assert.Single(s.Creatures());
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -218,7 +218,7 @@ public class TutorialTests
         Assert.True(PlayKit.Logged("Log: Door Trigger Entered"));
         Assert.True(bart == null);
         Assert.Same(kid, s.Creatures().Single());
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -236,7 +236,7 @@ public class TutorialTests
         Assert.True(ys.Max() - ys.Min() > 10);
         Host.Run(1.1f);
         Assert.True(p == null);
-        G.NoException();
+        TestKit.NoException();
     }
 
     [Fact]
@@ -260,6 +260,6 @@ public class TutorialTests
         Assert.NotEqual(c1, r.material.GetColor("_EmissionColor").ToString());
         s.tutorial.StopTutorial(); Host.Step();
         Assert.False(r.enabled);
-        G.NoException();
+        TestKit.NoException();
     }
 }
